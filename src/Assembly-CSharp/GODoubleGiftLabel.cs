@@ -1,0 +1,89 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GODoubleGiftLabel : GameOverLabel
+{
+    [SerializeField]
+    private GiftPage giftPage;
+
+    [SerializeField]
+    private GOUntilNextLabel untilNext;
+
+    [SerializeField]
+    private GOEarnedLabel earnedLabel;
+
+    [SerializeField]
+    private Button btnRef;
+
+    private bool firstGiftOpened = true;
+
+    public override void OnButton()
+    {
+        StartCoroutine("DisableButton");
+    }
+
+    public  void viewsuccess()
+    {
+        OnVideoEnd(true);
+    }
+
+    public override void Activate()
+    {
+        base.Activate();
+        this.btnRef.interactable = true;
+    }
+
+    public void CheckInternetAndShowAd()
+    {
+        GameManager.Instance.network.PingService(delegate (bool _status)
+        {
+            this.OnButton();
+        }, null);
+    }
+
+    public void Init(bool _firstGiftOpened)
+    {
+        this.firstGiftOpened = _firstGiftOpened;
+    }
+
+    private void OnVideoEnd(bool _success)
+    {
+        if (_success)
+        {
+            base.OnButton();
+            int num = GameManager.Instance.TotalCoins + GameManager.Instance.GiftCoins;
+            if (!this.firstGiftOpened)
+            {
+                num = GameManager.Instance.TotalCoins + GameManager.Instance.FirstGiftCoins;
+                this.giftPage.scoreAnim.IncreaseScore(GameManager.Instance.TotalCoins, num);
+                GameManager.Instance.AddFreeStars(GameManager.Instance.FirstGiftCoins);
+            }
+            else
+            {
+                this.giftPage.scoreAnim.IncreaseScore(GameManager.Instance.TotalCoins, num);
+                GameManager.Instance.AddFreeStars(GameManager.Instance.GiftCoins);
+            }
+            int num2 = GameManager.Instance.CoinsToBuyCharacter - GameManager.Instance.TotalCoins;
+            if (num2 > 0)
+            {
+                this.untilNext.Activate();
+                this.untilNext.Init(num2);
+                this.untilNext.Animate(true);
+            }
+            this.earnedLabel.Init("2x" + ((!this.firstGiftOpened) ? GameManager.Instance.FirstGiftCoins : GameManager.Instance.GiftCoins));
+            if (this.giftPage.onDoubleGift != null)
+            {
+                this.giftPage.onDoubleGift();
+            }
+        }
+    }
+
+    private IEnumerator DisableButton()
+    {
+        this.btnRef.interactable = false;
+        yield return new WaitForSeconds(4f);
+        this.btnRef.interactable = true;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EgyRotationCorrection : MonoBehaviour {
+    void Update() {
+        this.transform.rotation = Quaternion.identity;
+    }
+}
