@@ -315,7 +315,7 @@ public class CharacterSelectPage : AbstractMenuPage
 	{
 		GameManager.Instance.audioManager.PlayButtonSound();
 		GameManager.Instance.SetPlayerSkin(GameManager.Instance.playerManager.playerSkins.IndexOf(skins[currentIndex]));
-		UIManager.Instance.ChangePage(Pages.GAME);
+		UIManager.Instance.ChangePage((int)MenuPages.MAIN_PAGE);
 	}
 
 	public void OnIapBtnPressed()

@@ -37,7 +37,7 @@ public class GODoubleGiftLabel : GameOverLabel
 
     public void CheckInternetAndShowAd()
     {
-        GameManager.Instance.network.PingService(delegate (bool _status)
+        GameManager.Instance.network.PingService(delegate
         {
             this.OnButton();
         }, null);

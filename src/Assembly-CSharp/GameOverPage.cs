@@ -268,7 +268,7 @@ public class GameOverPage : AbstractMenuPage
         string eventName = "about5.HomeButtonPressed";
         Dictionary<string, object> dictionary = new Dictionary<string, object>();
         dictionary.Add("GameMode", GameManager.Instance.currentLevel.currentGameplay.ToString("g"));
-        if (GameManager.Instance.currentLevel.currentGameplay == Gameplay.AUTOSCROLLER)
+        if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.AUTOSCROLLER)
         {
             dictionary.Add("Level", 0);
         }

@@ -120,7 +120,7 @@ public class GiftPage : AbstractMenuPage
         }
         else
         {
-            if (GameManager.Instance.userData.NotificationPopupStatus != NotificationPopupStatus.Done && GameManager.Instance.userData.NotificationPopupStatus == NotificationPopupStatus.GiftOpened)
+            if (GameManager.Instance.userData.NotificationPopupStatus != (int)NotificationStatus.Done && GameManager.Instance.userData.NotificationPopupStatus == (int)NotificationStatus.GiftOpened)
             {
                 GameManager.Instance.RegisterGiftNotification();
             }

@@ -145,7 +145,7 @@ public class ModData : MonoBehaviour
         Debug.Log("Top to bottom: " + topToBottom);
         GameManager.Instance.currentPageLevel = new LevelParameters(levels, GameManager.Instance.userData.GetModInfo(playerType, world), playerVisual, playerType,world);
 
-        UIManager.Instance.ChangePage(UIManager.Pages.LEVEL_SELECTOR);
+        UIManager.Instance.ChangePage((int)MenuPages.MOD_LEVEL_SELECTOR);
     }
 
     public void OnPlayEndlessMode()
@@ -154,7 +154,7 @@ public class ModData : MonoBehaviour
         GameManager.Instance.audioManager.PlayButtonSound();
         LevelInfo levelInfo = new LevelInfo(world,playerType,playerVisual,endlessLevel,true,false,true,0,0,GameManager.Instance.userData.GetModeEndless(playerType,world),topToBottom,null,OnLoseEndless,null,null);
         EventManager.Instance.SendOnStartGameEvent(levelInfo, false);
-        UIManager.Instance.ChangePage(UIManager.Pages.INGAME);
+        UIManager.Instance.ChangePage((int)MenuPages.GAMEPLAY);
         GameManager.Instance.playerManager.currentPlayer.OnTap();
     }
 
@@ -170,7 +170,7 @@ public class ModData : MonoBehaviour
             OnPlayerDeath();
         }
         print("3333333333333");
-        UIManager.Instance.ChangePage(UIManager.Pages.LOSE_SCREEN);
+        UIManager.Instance.ChangePage((int)MenuPages.GAMEOVER);
     }
 
     int StarsNb(int _score)

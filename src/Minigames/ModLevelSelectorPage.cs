@@ -63,7 +63,7 @@ public class ModLevelSelectorPage : AbstractMenuPage {
             }
         } else
         {
-            UIManager.Instance.ChangePage(UIManager.Pages.HOME);
+            UIManager.Instance.ChangePage((int)MenuPages.MAIN_PAGE);
         }
             
 

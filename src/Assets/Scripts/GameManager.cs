@@ -290,10 +290,10 @@ public class GameManager : MonoBehaviour
             }
 
             print("00000000000000");
-            UIManager.Instance.ChangePage(UIManager.PageType.GameOver);
+            UIManager.Instance.ChangePage((int)MenuPages.GAMEOVER);
         });
 
-        UIManager.Instance.ChangePage(UIManager.PageType.Intro);
+        UIManager.Instance.ChangePage((int)MenuPages.LOADING);
     }
 
     public void PlayMainEndless()
@@ -421,7 +421,7 @@ public class GameManager : MonoBehaviour
         }
         if (!fromTutorial)
         {
-            UIManager.Instance.ChangePage(UIManager.PageType.Finish);
+            UIManager.Instance.ChangePage((int)MenuPages.WIN);
             PlayedGames += 1;
         }
         else

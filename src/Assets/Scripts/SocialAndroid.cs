@@ -27,6 +27,6 @@ public class SocialAndroid : SocialBase {
     }
 
     public override void ShowLeaderboard() {
-        
+        Social.ShowLeaderboardUI();
     }
 }

@@ -605,7 +605,7 @@ public class UserData
         fisrtTimeInDoubleTap = bool.Parse(PlayerPrefs.GetString("FisrtTimeInDoubleTap"));
         notificationPopupStatus = PlayerPrefs.GetInt("NotificationPopupStatus");
         doubleTapTimesViewed = PlayerPrefs.GetInt("doubleTapTimesViewed");
-        currentPlayerType = PlayerPrefs.GetString("CurrentPlayerType");
+        currentPlayerType = PlayerPrefs.GetString("UserDefaultPlayer");
         if (string.IsNullOrEmpty(currentPlayerType))
         {
             int previousPlayerType = PlayerPrefs.GetInt("CurrentPlayerType");

@@ -77,7 +77,7 @@ public class LevelSelectorBase : MonoBehaviour
 	public virtual void OnLevelLose(int _score)
 	{
         print("2222222222222222");
-		UIManager.Instance.ChangePage((int)PageIndexTypes.level_selector);
+		UIManager.Instance.ChangePage((int)MenuPages.LEVEL_SELECTOR);
 	}
 
 	public virtual void OnLockButton()

@@ -5,7 +5,7 @@ public class LevelSelectorExtreme : LevelSelectorBase
 		GameManager.Instance.audioManager.PlayButtonSound();
         LevelInfo _info = new LevelInfo(world, playerType, PlayerVisual, level, false, true, false, id, continueThreshold, 0, topToBottom, OnLevelFinish, OnLevelLose, OnContinue, OnUnlockAction);
 		EventManager.Instance.SendOnStartGameEvent(_info, false);
-		UIManager.Instance.ChangePage((int)PageIndexTypes.game);
+		UIManager.Instance.ChangePage((int)MenuPages.GAMEPLAY);
 		GameManager.Instance.playerManager.currentPlayer.OnTap();
 	}
 
@@ -34,11 +34,11 @@ public class LevelSelectorExtreme : LevelSelectorBase
 	public override void OnContinue()
 	{
 		if(unlockLevel == null) {
-			UIManager.Instance.ChangePage((int)PageIndexTypes.showad);
+			UIManager.Instance.ChangePage((int)MenuPages.CREDIT);
 			return;
 		}
 
-		UIManager.Instance.ChangePage((int)PageIndexTypes.unlock);
+		UIManager.Instance.ChangePage((int)MenuPages.LEVEL_SELECTOR);
 	}
 
 	public override void OnLockButton()
@@ -48,6 +48,6 @@ public class LevelSelectorExtreme : LevelSelectorBase
 	public override void OnUnlockAction()
 	{
 		base.OnUnlockAction();
-		UIManager.Instance.ChangePage((int)PageIndexTypes.unlock);	
+		UIManager.Instance.ChangePage((int)MenuPages.LEVEL_SELECTOR);	
 	}
 }

@@ -1,0 +1,7 @@
+public enum LdbIds
+{
+    Main,
+    LongShot,
+    WallToWall,
+    TimeLimit
+}

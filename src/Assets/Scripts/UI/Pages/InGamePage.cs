@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// The page over the running game: the score, the time or the tries left, and when no taps are left.
+public class InGamePage : AbstractMenuPage
+{
+    [SerializeField]
+    private Text uiScore;
+    [SerializeField]
+    private Text uiTimeOrTries;
+    [SerializeField]
+    private GameObject noMoreTaps;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        EventManager.Instance.onTimePlayerTime += OnTimePlayerTime;
+        EventManager.Instance.onNoMoreTaps += OnNoMoreTaps;
+    }
+
+    public override void Show()
+    {
+        base.Show();
+        PlayerType _type = GameManager.Instance.currentLevel.currentGameplay;
+        uiTimeOrTries.gameObject.SetActive(_type == PlayerType.TimePlayer || _type == PlayerType.LimitPlayer);
+        noMoreTaps.SetActive(false);
+    }
+
+    private void Update()
+    {
+        if (container.activeSelf)
+        {
+            uiScore.text = GameManager.Instance.ActualScore.ToString();
+        }
+    }
+
+    private void OnTimePlayerTime(float _time)
+    {
+        if (GameManager.Instance.currentLevel == null)
+        {
+            return;
+        }
+        uiTimeOrTries.text = GameManager.Instance.currentLevel.currentGameplay == PlayerType.LimitPlayer ? ((int)_time).ToString() : _time.ToString("0.0");
+        if (_time > 0)
+        {
+            noMoreTaps.SetActive(false);
+        }
+    }
+
+    private void OnNoMoreTaps()
+    {
+        noMoreTaps.SetActive(true);
+    }
+}

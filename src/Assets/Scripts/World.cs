@@ -1,0 +1,6 @@
+public enum World
+{
+    None,
+    Normal,
+    Reverse
+}
