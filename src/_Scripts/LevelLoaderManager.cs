@@ -31,6 +31,7 @@ public class LevelLoaderManager : MonoBehaviour
 	// Use this for initialization
 	void Start () {
         currentLevel = new LevelInfo(debugWorld, debugGameModes, debugPlayerStructure, level, false, false, false, 0, 0, 0 , topToBottom);
+        levelLoader.LoadLevel(level, topToBottom);
         playerManager.OnStartGame(currentLevel, false);
 	}
 
@@ -46,6 +47,7 @@ public class LevelLoaderManager : MonoBehaviour
         currentLevel.world = debugWorld;
         currentLevel.currentGameplay = debugGameModes;
         currentLevel.visual = debugPlayerStructure;
+        levelLoader.LoadLevel(level, topToBottom);
         playerManager.OnStartGame(currentLevel, false);
     }
 

@@ -22,13 +22,11 @@ public class iOSHapticFeedback
 
 public class UnbiasedTime
 {
-    private static readonly DateTime startTime = DateTime.Now;
-
     public static UnbiasedTime Instance { get; } = new UnbiasedTime();
 
     public DateTime Now()
     {
-        return startTime.AddSeconds(Time.realtimeSinceStartup);
+        return Runtime.StartedAt.AddSeconds(Time.realtimeSinceStartup);
     }
 }
 

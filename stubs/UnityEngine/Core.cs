@@ -81,6 +81,13 @@ namespace UnityEngine
             mousePosition = position;
         }
 
+        internal static void Reset()
+        {
+            touchList.Clear();
+            EndFrame();
+            mouseHeld = false;
+        }
+
         internal static void EndFrame()
         {
             keysDown.Clear();
@@ -174,6 +181,8 @@ namespace UnityEngine
                 return values;
             }
         }
+
+        internal static void Reload() { values = null; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
 

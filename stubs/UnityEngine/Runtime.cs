@@ -42,6 +42,27 @@ namespace UnityEngine
 
         public static Scene ActiveScene { get; private set; }
 
+        // The clock's reading when the game started: UnbiasedTime counts on from it with the game's time.
+        public static DateTime StartedAt { get; private set; } = DateTime.Now;
+
+        // A fresh start of the player: no objects, time from zero, no input, PlayerPrefs read again from the data folder.
+        public static void Reset()
+        {
+            objects.Clear();
+            destroyQueue.Clear();
+            invokes.Clear();
+            nextFrame.Clear();
+            pendingScene = null;
+            loading = false;
+            Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0f;
+            Time.frameCount = 0;
+            StartedAt = DateTime.Now;
+            Input.Reset();
+            PlayerPrefs.Reload();
+            Social.Reset();
+            AndroidJavaObject.Calls.Clear();
+        }
+
         private static string FindAssets()
         {
             for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)

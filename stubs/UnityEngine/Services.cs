@@ -62,6 +62,8 @@ namespace UnityEngine
         {
             public bool authenticated { get; private set; }
 
+            public void Reset() { authenticated = false; }
+
             public void Authenticate(Action<bool> callback)
             {
                 authenticated = true;
@@ -74,6 +76,12 @@ namespace UnityEngine
         private static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 
         public static ILocalUser localUser { get { return user; } }
+
+        internal static void Reset()
+        {
+            user.Reset();
+            scores.Clear();
+        }
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {

@@ -101,7 +101,7 @@ public class PlayerManager : MonoBehaviour {
         }
         EventManager.Instance.SendPlayerCreatedEvent(this);
         EventManager.Instance.SendChangeSkin(playerSkins[currentSkin]);
-        currentPlayerType = GameManager.Instance.userData.CurrentPlayerType;
+        if (GameManager.Instance != null) currentPlayerType = GameManager.Instance.userData.CurrentPlayerType;
     }
 
     public PlayerSkin GetPlayerSkin(int _skinId) {

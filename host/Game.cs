@@ -1,0 +1,312 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GameHost
+{
+    // Unity's part while the game runs: 60 frames a game second, and the player's typed commands turned
+    // into touches, keys, button presses, physics contacts and app pauses. README lists the commands.
+    public class Game
+    {
+        public const float FrameTime = 1f / 60f;
+        private static readonly Vector2 ScreenCenter = new Vector2(540, 960);
+        private readonly List<Collider2D> contacts = new List<Collider2D>();
+        private bool paused;
+
+        public Game()
+        {
+            Scenes.Register();
+        }
+
+        // A fresh start, as a new process: the game's static fields cleared (as Unity's domain reload does),
+        // then the splash scene.
+        public void Start()
+        {
+            Runtime.Reset();
+            foreach (Type t in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                }
+            }
+            paused = false;
+            contacts.Clear();
+            Runtime.LoadScene("Splash");
+        }
+
+        public bool Run(string line)
+        {
+            string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0 || w[0].StartsWith("#")) return true;
+            Runtime.Out.WriteLine("> " + string.Join(" ", w));
+            try
+            {
+                switch (w[0])
+                {
+                    case "wait": Wait(Number(w[1])); break;
+                    case "tap": Touch(TouchPhase.Began, ScreenCenter, 1); Touch(TouchPhase.Ended, ScreenCenter, 1); break;
+                    case "hold": Touch(TouchPhase.Began, ScreenCenter, 1); Touch(TouchPhase.Stationary, ScreenCenter, (int)(Number(w[1]) / FrameTime)); Touch(TouchPhase.Ended, ScreenCenter, 1); break;
+                    case "swipe": Swipe(w[1] == "left" ? -1 : 1); break;
+                    case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Frames(1); break;
+                    case "click": Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); Frames(1); break;
+                    case "hit": Contact("OnCollisionEnter2D", Ball(), Tagged(w[1])); Frames(1); break;
+                    case "collide": Contact("OnCollisionEnter2D", Tagged(w[1]), Tagged(w[2])); Frames(1); break;
+                    case "enter": Enter(Tagged(w[1])); break;
+                    case "stay": Contact("OnTriggerStay2D", Ball(), Tagged(w[1])); Frames(1); break;
+                    case "exit": Exit(w[1]); break;
+                    case "pass": Pass(w.Length > 1 && w[1] == "rim"); break;
+                    case "drag": Drag(new Vector2(Number(w[1]), Number(w[2])), new Vector2(Number(w[3]), Number(w[4]))); break;
+                    case "pause": paused = true; Runtime.Pause(true); break;
+                    case "resume": paused = false; Runtime.Pause(false); break;
+                    case "show": Runtime.Out.Write(Screen()); break;
+                    case "scene": Runtime.LoadScene(w[1]); break;
+                    case "inspect": Runtime.Out.Write(Inspect(w[1])); break;
+                    case "set": SetField(w[1], w[2], string.Join(" ", w.Skip(3))); break;
+                    case "quit": return false;
+                    default: throw new ArgumentException("unknown command '" + w[0] + "'");
+                }
+            }
+            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+            {
+                Runtime.Print("host", e.Message);
+            }
+            return true;
+        }
+
+        private static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count && !paused; i++)
+            {
+                contacts.RemoveAll(c => !c || !c.gameObject.activeInHierarchy);
+                foreach (Collider2D c in contacts.ToList()) Contact("OnTriggerStay2D", Ball(), c);
+                Runtime.Frame(FrameTime);
+            }
+        }
+
+        // In the background no frame runs, but the world's clock goes on.
+        private void Wait(float seconds)
+        {
+            if (paused) Thread.Sleep((int)(seconds * 1000));
+            else Frames((int)Math.Round(seconds / FrameTime));
+        }
+
+        private void Touch(TouchPhase phase, Vector2 position, int frames)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                Input.SetTouch(i == 0 ? phase : TouchPhase.Stationary, position);
+                Frames(1);
+            }
+        }
+
+        private void Swipe(int direction)
+        {
+            Touch(TouchPhase.Began, ScreenCenter, 1);
+            Touch(TouchPhase.Moved, ScreenCenter + new Vector2(200 * direction, 0), 1);
+            Touch(TouchPhase.Ended, ScreenCenter + new Vector2(400 * direction, 0), 1);
+        }
+
+        // A button press: the public method of a component on the object at path, with the button's argument.
+        private void Click(string path, string method, string arg)
+        {
+            GameObject go = GameObject.Find(path) ?? throw new ArgumentException("nothing on screen at " + path);
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            {
+                MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+                if (m == null) continue;
+                object[] args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+                try
+                {
+                    m.Invoke(mb, args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
+                return;
+            }
+            throw new ArgumentException("no button method " + method + (arg == null ? "()" : "(arg)") + " on " + path);
+        }
+
+        private static object Convert(string value, Type type)
+        {
+            if (type == typeof(string)) return value;
+            if (type.IsEnum) return Enum.Parse(type, value, true);
+            if (type == typeof(List<string>)) return value.Split(',').Select(s => s.Trim()).ToList();
+            if (type == typeof(List<int>)) return value.Split(',').Select(s => int.Parse(s.Trim())).ToList();
+            if (type.IsPrimitive) return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            throw new ArgumentException("can't give a " + type.Name + " from the host");
+        }
+
+        private static Collider2D Ball()
+        {
+            return GameObject.FindGameObjectsWithTag("ball").Select(b => b.GetComponent<Collider2D>()).FirstOrDefault(c => c != null)
+                ?? throw new ArgumentException("no ball in play");
+        }
+
+        // The collider with that tag nearest to the ball.
+        private static Collider2D Tagged(string tag)
+        {
+            Vector3 from = GameObject.FindWithTag("ball") != null ? Ball().transform.position : Vector3.zero;
+            return GameObject.FindGameObjectsWithTag(tag).Select(o => o.GetComponent<Collider2D>()).Where(c => c != null)
+                .OrderBy(c => (c.transform.position - from).sqrMagnitude).FirstOrDefault()
+                ?? throw new ArgumentException("nothing tagged " + tag);
+        }
+
+        // What the physics engine sends both bodies when they touch.
+        private static void Contact(string message, Collider2D a, Collider2D b)
+        {
+            bool collision = message.StartsWith("OnCollision");
+            a.gameObject.SendMessage(message, collision ? (object)new Collision2D(b) : b);
+            if (b) b.gameObject.SendMessage(message, collision ? (object)new Collision2D(a) : a);
+        }
+
+        // The ball enters a trigger and stays inside it, frame after frame, until it exits.
+        private void Enter(Collider2D trigger)
+        {
+            Contact("OnTriggerEnter2D", Ball(), trigger);
+            contacts.Add(trigger);
+            Frames(1);
+        }
+
+        private void Exit(string tag)
+        {
+            Collider2D trigger = contacts.FirstOrDefault(c => c.tag == tag) ?? Tagged(tag);
+            contacts.Remove(trigger);
+            Contact("OnTriggerExit2D", Ball(), trigger);
+            Frames(1);
+        }
+
+        // The ball drops through the next basket on its way (first touching the rim when asked).
+        private void Pass(bool rim)
+        {
+            Collider2D ball = Ball();
+            float down = ball.GetComponent<Rigidbody2D>().gravityScale < 0 ? 1 : -1;
+            BasketScript basket = UnityEngine.Object.FindObjectsOfType<BasketScript>()
+                .Where(b => (b.transform.position.y - ball.transform.position.y) * down > 0)
+                .OrderBy(b => Math.Abs(b.transform.position.y - ball.transform.position.y)).FirstOrDefault()
+                ?? throw new ArgumentException("no basket on the ball's way");
+            if (rim)
+            {
+                Contact("OnCollisionEnter2D", ball, basket.GetComponentInChildren<RimScript>().GetComponent<Collider2D>());
+                Frames(1);
+            }
+            ball.transform.position = basket.transform.position;
+            Contact("OnTriggerEnter2D", ball, basket.GetComponent<Collider2D>());
+            Frames(1);
+            ball.transform.position = basket.transform.position + Vector3.up * down * 0.5f;
+            Contact("OnTriggerExit2D", ball, basket.GetComponent<Collider2D>());
+            Frames(1);
+        }
+
+        // The mouse dragged with its button held from one world point to another.
+        private void Drag(Vector2 from, Vector2 to)
+        {
+            Camera cam = Camera.main;
+            for (int i = 0; i <= 10; i++)
+            {
+                Input.SetMouse(cam.WorldToScreenPoint(Vector3.Lerp(from, to, i / 10f)), true);
+                Frames(1);
+            }
+            Input.SetMouse(cam.WorldToScreenPoint(to), false);
+            Frames(1);
+        }
+
+        private static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+
+        // The screen: scene, page, open popups, the ball, the camera, every text and icon shown.
+        public string Screen()
+        {
+            StringBuilder sb = new StringBuilder();
+            sb.AppendLine("scene: " + Runtime.ActiveScene.name);
+            if (UIManager.Instance)
+            {
+                sb.AppendLine("page: " + UIManager.Instance.currentPageIndex + " " + (UIManager.Instance.currentPage ? UIManager.Instance.currentPage.name : "-"));
+                IEnumerable<string> popups = UnityEngine.Object.FindObjectsOfType<MenuPopup>().Where(p => ((GameObject)Build.Get(p, "background")).activeSelf).Select(p => p.name);
+                sb.AppendLine("popups: " + string.Join(", ", popups));
+            }
+            GameObject ball = GameObject.FindWithTag("ball");
+            if (ball) sb.AppendLine("ball: " + ball.name + " at " + ball.transform.position + (PlayerManager.isPlayerDead ? " dead" : " alive"));
+            Camera cam = Camera.main;
+            CameraFollow2D follow = cam ? cam.GetComponent<CameraFollow2D>() : null;
+            if (follow) sb.AppendLine("camera: at " + cam.transform.position + (((GameObject)Build.Get(follow, "blur")).activeSelf ? " blurred" : ""));
+            foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != string.Empty))
+            {
+                sb.AppendLine("text " + Path(text.transform) + ": " + text.text);
+            }
+            GameObject ui = GameObject.Find("UIManager");
+            if (ui)
+            {
+                IEnumerable<string> icons = ui.GetComponentsInChildren<Transform>().Where(t => t.childCount == 0 && !t.GetComponent<Text>()).Select(Path);
+                sb.AppendLine("icons: " + string.Join(", ", icons));
+            }
+            return sb.ToString();
+        }
+
+        // The inspector: every field of the scripts on the object at path.
+        private static string Inspect(string path)
+        {
+            GameObject go = FindAny(path);
+            StringBuilder sb = new StringBuilder();
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            {
+                for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) sb.AppendLine(mb.GetType().Name + "." + f.Name + " = " + Format(f.GetValue(mb)));
+                    }
+                }
+            }
+            return sb.ToString();
+        }
+
+        private static string Format(object value)
+        {
+            if (value == null) return "null";
+            if (value is UnityEngine.Object uo) return uo ? uo.name : "null";
+            if (value is string s) return "\"" + s + "\"";
+            if (value is IEnumerable items) return "[" + string.Join(", ", items.Cast<object>().Select(Format)) + "]";
+            Type t = value.GetType();
+            if (t.IsPrimitive || t.IsEnum || t.IsValueType) return System.Convert.ToString(value, CultureInfo.InvariantCulture);
+            return "{" + string.Join(", ", t.GetFields().Select(f => f.Name + " = " + Format(f.GetValue(value)))) + "}";
+        }
+
+        // An inspector edit: the field of a script on the object at path.
+        private static void SetField(string path, string field, string value)
+        {
+            foreach (MonoBehaviour mb in FindAny(path).GetComponents<MonoBehaviour>())
+            {
+                FieldInfo f = Build.FindField(mb.GetType(), field);
+                if (f == null) continue;
+                f.SetValue(mb, f.FieldType.IsArray ? ToArray(value, f.FieldType.GetElementType()) : Convert(value, f.FieldType));
+                return;
+            }
+            throw new ArgumentException("no field " + field + " on " + path);
+        }
+
+        private static Array ToArray(string value, Type element)
+        {
+            string[] parts = value.Split(',', StringSplitOptions.RemoveEmptyEntries);
+            Array array = Array.CreateInstance(element, parts.Length);
+            for (int i = 0; i < parts.Length; i++) array.SetValue(Convert(parts[i].Trim(), element), i);
+            return array;
+        }
+
+        private static GameObject FindAny(string path)
+        {
+            return GameObject.Find(path) ?? throw new ArgumentException("nothing at " + path);
+        }
+    }
+}
