@@ -61,7 +61,8 @@ namespace UnityEngine
 
         private Coroutine Begin(IEnumerator routine, string methodName)
         {
-            if (!gameObject.activeInHierarchy || destroyed)
+            if (destroyed) return null;
+            if (!gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;

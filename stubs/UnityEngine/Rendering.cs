@@ -211,6 +211,7 @@ namespace UnityEngine
 
         public void Play()
         {
+            if (destroyed) return;
             remaining = clip == null ? 0 : (loop ? float.MaxValue : clip.length);
             if (clip != null && volume > 0 && !mute) Runtime.Print("audio", clip.name);
         }
