@@ -58,7 +58,7 @@ namespace GameHost
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Frames(1); break;
                     case "click": Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); Frames(1); break;
                     case "hit": Contact("OnCollisionEnter2D", Ball(), Tagged(w[1])); Frames(1); break;
-                    case "collide": Contact("OnCollisionEnter2D", Tagged(w[1]), Tagged(w[2])); Frames(1); break;
+                    case "collide": Collider2D first = Tagged(w[1]); Contact("OnCollisionEnter2D", first, Tagged(w[2], first.transform.position)); Frames(1); break;
                     case "enter": Enter(Tagged(w[1])); break;
                     case "stay": Contact("OnTriggerStay2D", Ball(), Tagged(w[1])); Frames(1); break;
                     case "exit": Exit(w[1]); break;
@@ -155,10 +155,14 @@ namespace GameHost
                 ?? throw new ArgumentException("no ball in play");
         }
 
-        // The collider with that tag nearest to the ball.
+        // The collider with that tag nearest to the ball, or to a point.
         private static Collider2D Tagged(string tag)
         {
-            Vector3 from = GameObject.FindWithTag("ball") != null ? Ball().transform.position : Vector3.zero;
+            return Tagged(tag, GameObject.FindWithTag("ball") != null ? Ball().transform.position : Vector3.zero);
+        }
+
+        private static Collider2D Tagged(string tag, Vector3 from)
+        {
             return GameObject.FindGameObjectsWithTag(tag).Select(o => o.GetComponent<Collider2D>()).Where(c => c != null)
                 .OrderBy(c => (c.transform.position - from).sqrMagnitude).FirstOrDefault()
                 ?? throw new ArgumentException("nothing tagged " + tag);

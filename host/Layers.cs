@@ -9,6 +9,11 @@ namespace GameHost
     {
         public static List<LayerPrefab> Prefabs()
         {
+            Link link = Build.Obj<Link>("Link", null, true, "Chain");
+            link.gameObject.AddComponent<Rigidbody2D>();
+            link.gameObject.AddComponent<HingeJoint2D>();
+            link.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.15f, 0.5f);
+            Build.Prefab(link);
             return new List<LayerPrefab>
             {
                 Layer("Basket", l => Basket(l, 0, -1)),
@@ -55,7 +60,23 @@ namespace GameHost
                 {
                     Solid(l, "Platform", "Platform", -1, 1, 2, 0.2f);
                     Solid(l, "Tramp", "Tramp", 1, 0, 1.5f, 0.2f);
+                    Solid(l, "LeftWall", "Wall", -2.3f, 0, 0.2f, 10);
+                    Solid(l, "RightWall", "Wall", 2.3f, 0, 0.2f, 10);
                     Basket(l, 0, -2);
+                }),
+                Layer("Chain", l =>
+                {
+                    Chain chain = Build.Obj<Chain>("Chain", l, true, null, 0, 3);
+                    chain.linkPrefab = link;
+                    chain.anchorA = Anchor(chain.transform, "AnchorA", -1.5f);
+                    chain.anchorB = Anchor(chain.transform, "AnchorB", 1.5f);
+                    Basket(l, 0, -3);
+                }),
+                Layer("Vortex", l =>
+                {
+                    Build.Obj<Vortex>("Vortex", l, true, "Vortex", 0, -1).gameObject.AddComponent<CircleCollider2D>();
+                    Obstacle(l, "Rock", 0, 1);
+                    Basket(l, 1.5f, -3);
                 }),
             };
         }
@@ -86,6 +107,13 @@ namespace GameHost
             GameObject obstacle = Solid(layer, name, "obstacle", x, y, 1, 0.5f).gameObject;
             obstacle.AddComponent<SpriteRenderer>().sprite = Build.Sprite("obstacle");
             return obstacle;
+        }
+
+        private static Rigidbody2D Anchor(Transform chain, string name, float x)
+        {
+            Rigidbody2D anchor = Build.Obj<Rigidbody2D>(name, chain, true, null, x, 0);
+            anchor.bodyType = RigidbodyType2D.Static;
+            return anchor;
         }
 
         private static Animation Animated(Transform layer, string name, string clip, float x, float y)

@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using GameHost;
 using UnityEngine;
 using Xunit;
@@ -32,6 +36,24 @@ public class Session
 
     public string Screen { get { return Game.Screen(); } }
 
+    // Lets the game run until the condition holds.
+    public void WaitFor(Func<bool> condition, float seconds = 10f)
+    {
+        for (float t = 0; !condition(); t += 0.1f)
+        {
+            Assert.True(t < seconds, "waited " + seconds + " s in vain");
+            Play("wait 0.1");
+        }
+    }
+
+    // The texts of the labels shown on the page, in their order.
+    public static string[] Labels(string page)
+    {
+        return UnityEngine.Object.FindObjectsOfType<GameOverLabel>()
+            .Where(l => l.transform.parent.parent.name == page && l.gameObject.activeInHierarchy && !(l is GOEarnedLabel) && !(l is GOUntilNextLabel))
+            .OrderBy(l => l.transform.GetSiblingIndex()).Select(l => l.GetType().Name).ToArray();
+    }
+
     // Past the splash and the loading screen's countdown, to the main page.
     public Session ToMainPage()
     {
@@ -39,4 +61,32 @@ public class Session
         Assert.Contains("page: 0 MainPage", Screen);
         return this;
     }
+}
+
+// A web server on this machine that answers every request, so the game's network checks succeed.
+public sealed class LocalNetwork : IDisposable
+{
+    private readonly HttpListener listener = new HttpListener();
+    public readonly string Url;
+
+    public LocalNetwork()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        listener.Prefixes.Add(Url + "/");
+        listener.Start();
+        Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context = await listener.GetContextAsync();
+                context.Response.StatusCode = 200;
+                context.Response.Close();
+            }
+        });
+    }
+
+    public void Dispose() { listener.Close(); }
 }

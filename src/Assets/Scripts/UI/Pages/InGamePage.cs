@@ -1,7 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The page over the running game: the score, the time or the tries left, and when no taps are left.
+// The page over the running game: the score, the time or the tries left, and when no taps are left;
+// in the tutorial, the first tap starts the ball.
 public class InGamePage : AbstractMenuPage
 {
     [SerializeField]
@@ -31,6 +32,12 @@ public class InGamePage : AbstractMenuPage
         if (container.activeSelf)
         {
             uiScore.text = GameManager.Instance.ActualScore.ToString();
+
+            // The tutorial's ball waits, idle, for the player's first tap.
+            if (GameManager.Instance.fromTutorial && PlayerManager.isPlayerDead && Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Began)
+            {
+                GameManager.Instance.playerManager.ExitTutorialMode();
+            }
         }
     }
 
