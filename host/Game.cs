@@ -116,15 +116,17 @@ namespace GameHost
             Touch(TouchPhase.Ended, ScreenCenter + new Vector2(400 * direction, 0), 1);
         }
 
-        // A button press: the public method of a component on the object at path, with the button's argument.
+        // A button press: the public method of a script on the object at path (or on the object that holds it),
+        // with the button's argument. Only what is on screen can be pressed.
         private void Click(string path, string method, string arg)
         {
             GameObject go = GameObject.Find(path) ?? throw new ArgumentException("nothing on screen at " + path);
-            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            foreach (MonoBehaviour mb in go.GetComponentsInParent<MonoBehaviour>())
             {
                 MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
                 if (m == null) continue;
+                if (!OnScreen(mb)) throw new ArgumentException(mb.name + " is not on screen");
                 object[] args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
                 try
                 {
@@ -137,6 +139,13 @@ namespace GameHost
                 return;
             }
             throw new ArgumentException("no button method " + method + (arg == null ? "()" : "(arg)") + " on " + path);
+        }
+
+        // A page's own buttons are on screen while it shows, a popup's while it is open.
+        private static bool OnScreen(MonoBehaviour script)
+        {
+            string part = script is AbstractMenuPage ? "container" : script is MenuPopup ? "background" : null;
+            return part == null || ((GameObject)Build.Get(script, part)).activeInHierarchy;
         }
 
         private static object Convert(string value, Type type)

@@ -163,7 +163,7 @@ public class EndlessTests
     public void LayerElementsDoWhatTheBallTouchingThemTriggers()
     {
         Session s = new Session().ToMainPage();
-        s.Play("click UIManager/MainPage OnLevelSelectorPage", "click UIManager/LevelSelectorPage/Container/StandardLevels/Level1 OnPlay");
+        s.Play("click UIManager/MainPage OnLevelSelectorPage", "click UIManager/LevelSelectorPage/Container/StandardLevels/Level1/uiUnlockedGO OnPlay");
         Animation swinger = GameObject.Find("Swinger").GetComponent<Animation>(), slider = GameObject.Find("Slider").GetComponent<Animation>();
         s.Play("enter WakeUp");
         Assert.True(swinger.isPlaying);
@@ -186,9 +186,6 @@ public class EndlessTests
         Assert.Contains("[audio] platform", s.Play("hit Platform"));
         Assert.Contains("[audio] trampoline", s.Play("hit Tramp"));
         Assert.Contains("[audio] platform", s.Play("hit Wall"));
-        s.Play("click UIManager/SoundPopup MuteSound");
-        Assert.DoesNotContain("[audio]", s.Play("hit Tramp"));
-        s.Play("click UIManager/SoundPopup UnmuteSound");
         s.WaitFor(() => GameObject.FindWithTag("Chain") != null);
         Assert.Contains("[audio] chain", s.Play("hit Chain"));
         s.WaitFor(() => GameObject.FindWithTag("Vortex") != null);

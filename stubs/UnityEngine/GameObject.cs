@@ -110,6 +110,13 @@ namespace UnityEngine
             foreach (Transform child in t.children) Collect(child, includeInactive, found);
         }
 
+        public T[] GetComponentsInParent<T>()
+        {
+            var found = new List<T>();
+            for (Transform t = transformValue; t != null; t = t.parent) found.AddRange(t.gameObject.GetComponents<T>());
+            return found.ToArray();
+        }
+
         public T GetComponentInParent<T>()
         {
             for (Transform t = transformValue; t != null; t = t.parent)
