@@ -57,7 +57,7 @@ namespace GameHost
                     case "swipe": Swipe(w[1] == "left" ? -1 : 1); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Frames(1); break;
                     case "click": Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); Frames(1); break;
-                    case "hit": Contact("OnCollisionEnter2D", Ball(), Tagged(w[1])); Frames(1); break;
+                    case "hit": Hit(w[1]); break;
                     case "collide": Collider2D first = Tagged(w[1]); Contact("OnCollisionEnter2D", first, Tagged(w[2], first.transform.position)); Frames(1); break;
                     case "enter": Enter(Tagged(w[1])); break;
                     case "stay": Contact("OnTriggerStay2D", Ball(), Tagged(w[1])); Frames(1); break;
@@ -120,7 +120,7 @@ namespace GameHost
         // with the button's argument. Only what is on screen can be pressed.
         private void Click(string path, string method, string arg)
         {
-            GameObject go = GameObject.Find(path) ?? throw new ArgumentException("nothing on screen at " + path);
+            GameObject go = Find(path);
             foreach (MonoBehaviour mb in go.GetComponentsInParent<MonoBehaviour>())
             {
                 MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
@@ -175,6 +175,37 @@ namespace GameHost
             return GameObject.FindGameObjectsWithTag(tag).Select(o => o.GetComponent<Collider2D>()).Where(c => c != null)
                 .OrderBy(c => (c.transform.position - from).sqrMagnitude).FirstOrDefault()
                 ?? throw new ArgumentException("nothing tagged " + tag);
+        }
+
+        // The ball meets the nearest solid object with that tag that it moves towards: it bounces off it, as the
+        // physics engine would resolve the contact, and both are told.
+        private void Hit(string tag)
+        {
+            Collider2D ball = Ball();
+            Rigidbody2D rb = ball.attachedRigidbody;
+            Collider2D other = GameObject.FindGameObjectsWithTag(tag).Select(o => o.GetComponent<Collider2D>()).Where(c => c != null)
+                .OrderBy(c => Towards(rb, c) ? 0 : 1).ThenBy(c => (c.transform.position - ball.transform.position).sqrMagnitude).FirstOrDefault()
+                ?? throw new ArgumentException("nothing tagged " + tag);
+            if (Towards(rb, other))
+            {
+                rb.velocity = Upright(other) ? new Vector2(-rb.velocity.x, rb.velocity.y) : new Vector2(rb.velocity.x, -rb.velocity.y);
+            }
+            rb.position += rb.velocity * Time.fixedDeltaTime;
+            Contact("OnCollisionEnter2D", ball, other);
+            Frames(1);
+        }
+
+        // A tall collider (a wall) is met sideways, any other from above or below.
+        private static bool Upright(Collider2D c)
+        {
+            BoxCollider2D box = c as BoxCollider2D;
+            return box != null && box.size.y > box.size.x;
+        }
+
+        private static bool Towards(Rigidbody2D rb, Collider2D c)
+        {
+            Vector2 to = (Vector2)c.transform.position - rb.position;
+            return Upright(c) ? rb.velocity.x * to.x > 0 : rb.velocity.y * to.y > 0;
         }
 
         // What the physics engine sends both bodies when they touch.
@@ -270,7 +301,7 @@ namespace GameHost
         // The inspector: every field of the scripts on the object at path.
         private static string Inspect(string path)
         {
-            GameObject go = FindAny(path);
+            GameObject go = Find(path);
             StringBuilder sb = new StringBuilder();
             foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
             {
@@ -299,7 +330,7 @@ namespace GameHost
         // An inspector edit: the field of a script on the object at path.
         private static void SetField(string path, string field, string value)
         {
-            foreach (MonoBehaviour mb in FindAny(path).GetComponents<MonoBehaviour>())
+            foreach (MonoBehaviour mb in Find(path).GetComponents<MonoBehaviour>())
             {
                 FieldInfo f = Build.FindField(mb.GetType(), field);
                 if (f == null) continue;
@@ -317,9 +348,18 @@ namespace GameHost
             return array;
         }
 
-        private static GameObject FindAny(string path)
+        // The active object at a path of names from a root; "#N" stands for the N-th child, as in a list.
+        private static GameObject Find(string path)
         {
-            return GameObject.Find(path) ?? throw new ArgumentException("nothing at " + path);
+            string[] parts = path.Split('/');
+            Transform t = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(r => r.parent == null && r.name == parts[0]);
+            foreach (string part in parts.Skip(1))
+            {
+                if (t == null) break;
+                t = part.StartsWith("#") ? (int.Parse(part.Substring(1)) <= t.childCount ? t.GetChild(int.Parse(part.Substring(1)) - 1) : null)
+                    : t.Find(part);
+            }
+            return t != null && t.gameObject.activeInHierarchy ? t.gameObject : throw new ArgumentException("nothing on screen at " + path);
         }
     }
 }

@@ -55,6 +55,9 @@ namespace GameHost
             modes.modDataVect = Levels.Modes.Select(type => Mode(type, Inside(modes))).ToArray();
             LevelSelectorMode modeLevel = Make.Obj<LevelSelectorMode>("LevelSelectorMode");
             modeLevel.anim = Make.Anim(modeLevel.gameObject, "UnlockedLevelAnimation");
+            GameObject done = Make.Obj("uiDone", modeLevel.transform);
+            Make.Set(modeLevel, "uiDone", done);
+            Make.Set(modeLevel, "uiLevelDoneGO", done);
             Make.Set(modLevels, "uiLevelPrefab", Make.Prefab(Make.Blanks(modeLevel, modeLevel.transform)));
             Make.Set(modLevels, "levelsContainer", Rect("Levels", Inside(modLevels)));
 

@@ -169,6 +169,7 @@ namespace GameHost
                     break;
                 case PlayerType.SpinAround:
                 case PlayerType.AUTOSCROLLER:
+                    go.GetComponent<Rigidbody2D>().gravityScale = 0f;
                     player = go.AddComponent<SpinAround>();
                     Build.Set(player, "moveSpeed", -3f);
                     Build.Set(player, "holdSpinSpeed", 180f);

@@ -181,6 +181,7 @@ public class CollisionTrigger : MonoBehaviour
 		if (_other.tag == "ThreePointLimit" && GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
 		{
 			currenTime += Time.fixedDeltaTime;
+			if (!PlayerManager.isPlayerDead) CheckForDeath();
 		}
 	}
 

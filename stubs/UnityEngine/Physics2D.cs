@@ -51,7 +51,11 @@ namespace UnityEngine
                 float z = transform.eulerAngles.z;
                 return z > 180f ? z - 360f : z;
             }
-            set { transform.rotation = Quaternion.Euler(0, 0, value); }
+            set
+            {
+                moveRotation = null;
+                transform.rotation = Quaternion.Euler(0, 0, value);
+            }
         }
 
         public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
@@ -81,7 +85,6 @@ namespace UnityEngine
             if (moveRotation.HasValue)
             {
                 rotation = moveRotation.Value;
-                moveRotation = null;
             }
             else if (angularVelocity != 0)
             {

@@ -13,14 +13,17 @@ public class BasketScript : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D _other)
     {
-        if (scored || _other.tag != "ball")
+        PlayerManager _players = GameManager.Instance != null ? GameManager.Instance.playerManager : null;
+        DefaultPlayer _shooter = _players != null ? _players.currentPlayer as DefaultPlayer : null;
+
+        // A shot tapped from inside the three-point zone doesn't count.
+        if (scored || _other.tag != "ball" || (_shooter != null && !_shooter.canScore))
         {
             return;
         }
 
         scored = true;
         bool _perfect = !rimTouched;
-        PlayerManager _players = GameManager.Instance != null ? GameManager.Instance.playerManager : null;
         EventManager.Instance.SendPlayerPerfect(_perfect);
 
         if (_perfect && _players != null)
