@@ -56,7 +56,7 @@ namespace GameHost
                     case "hold": Touch(TouchPhase.Began, ScreenCenter, 1); Touch(TouchPhase.Stationary, ScreenCenter, (int)(Number(w[1]) / FrameTime)); Touch(TouchPhase.Ended, ScreenCenter, 1); break;
                     case "swipe": Swipe(w[1] == "left" ? -1 : 1); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Frames(1); break;
-                    case "click": Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); Frames(1); break;
+                    case "click": if (w.Length > 2) Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); else Press(Find(w[1])); Frames(1); break;
                     case "hit": Hit(w[1]); break;
                     case "collide": Collider2D first = Tagged(w[1]); Contact("OnCollisionEnter2D", first, Tagged(w[2], first.transform.position)); Frames(1); break;
                     case "enter": Enter(Tagged(w[1])); break;
@@ -139,6 +139,23 @@ namespace GameHost
                 return;
             }
             throw new ArgumentException("no button method " + method + (arg == null ? "()" : "(arg)") + " on " + path);
+        }
+
+        // A finger on a button (its listeners are called) or on a toggle (it switches on).
+        private static void Press(GameObject go)
+        {
+            Button button = go.GetComponent<Button>();
+            Toggle toggle = go.GetComponent<Toggle>();
+            if ((button == null || !button.interactable) && (toggle == null || !toggle.interactable)) throw new ArgumentException(go.name + " can't be pressed");
+            try
+            {
+                if (button != null) button.onClick.Invoke();
+                else toggle.isOn = true;
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         // A page's own buttons are on screen while it shows, a popup's while it is open.

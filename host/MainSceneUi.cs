@@ -14,7 +14,7 @@ namespace GameHost
 
         public static void Build()
         {
-            Make.Obj<UIData>("UIData");
+            UIData data = Make.Obj<UIData>("UIData");
             UIManager ui = Make.Obj<UIManager>("UIManager");
             manager = ui.transform;
 
@@ -38,6 +38,7 @@ namespace GameHost
             foreach (string field in new[] { "levelSelectorAnim", "levelSelectorModeAnim", "storeBtnAnim" }) Make.Set(main, field, Make.Anim(Make.Obj(field, c), "Pulse"));
             Transform debug = Child(main, "debugPanel", c, false).transform;
             foreach (string field in new[] { "r", "g", "b" }) Make.Set(main, field, Make.Obj<InputField>(field.ToUpper(), debug));
+            Make.Set(main, "activateDebug", Scenes.DebugPanel);
             DebugPresetBGColor preset = Make.Obj<DebugPresetBGColor>("PresetColor", debug);
             preset.img = Make.Obj<Image>("img", preset.transform);
             preset.img.color = new Color(0.2f, 0.6f, 1f);
@@ -125,7 +126,9 @@ namespace GameHost
             Make.Set(doubleGift, "giftPage", gift);
             Make.Set(doubleGift, "untilNext", giftUntilNext);
             Make.Set(doubleGift, "earnedLabel", giftEarned);
-            Make.Set(doubleGift, "btnRef", doubleGift.gameObject.AddComponent<Button>());
+            Button doubleButton = Make.Set(doubleGift, "btnRef", doubleGift.gameObject.AddComponent<Button>()).GetComponent<Button>();
+            doubleButton.onClick.AddListener(doubleGift.CheckInternetAndShowAd);
+            doubleButton.onClick.AddListener(data.ShowAdXX);
             gift.scoreAnim = Make.Obj<ScoreAnimation>("scoreAnim", c);
             Make.Set(gift, "giftParticle", new[] { Make.Obj<ParticleSystem>("giftParticle", c) });
             gift.timesForFreeGift = Make.List(1, 5, 10);
@@ -144,7 +147,8 @@ namespace GameHost
             SoundPopup sound = Popup<SoundPopup>();
             Make.Set(sound, "selectedColor", Color.white);
             Make.Set(sound, "deselectedColor", new Color(0.5f, 0.5f, 0.5f));
-            Make.Set(sound, "toggleList", Enumerable.Range(1, 3).Select(i => Track(i, Inside(sound))).ToList());
+            ToggleGroup tracks = Make.Obj<ToggleGroup>("Tracks", Inside(sound));
+            Make.Set(sound, "toggleList", Enumerable.Range(1, 3).Select(i => Track(i, tracks)).ToList());
             Make.Set(ui, "soundPopup", sound);
             Make.Set(ui, "reviewPopup", Make.Set(Popup<ReviewPopup>(), "winPage", win));
             Make.Set(ui, "invitePopup", Popup<InvitePopup>());
@@ -260,10 +264,12 @@ namespace GameHost
         }
 
         // One music track of SoundPopup: a toggle and its label.
-        private static SpinToggle Track(int number, Transform parent)
+        private static SpinToggle Track(int number, ToggleGroup group)
         {
-            SpinToggle track = Make.Obj<SpinToggle>("Track" + number, parent);
-            track.gameObject.AddComponent<Toggle>();
+            SpinToggle track = Make.Obj<SpinToggle>("Track" + number, group.transform);
+            Toggle toggle = track.gameObject.AddComponent<Toggle>();
+            toggle.group = group;
+            toggle.onValueChanged.AddListener(on => track.OnStateChange(number - 1));
             return Make.Set(track, "label", Make.Text("label", track.transform, "Track " + number));
         }
 

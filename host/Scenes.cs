@@ -6,6 +6,9 @@ namespace GameHost
     // The game's scenes by name and build index, as Unity's build settings list them.
     public static class Scenes
     {
+        // Setting GAME_DEBUG_PANEL=1 ticks the main page's "activate debug" box, as a development build does.
+        public static bool DebugPanel = System.Environment.GetEnvironmentVariable("GAME_DEBUG_PANEL") == "1";
+
         public static void Register()
         {
             Runtime.RegisterScene("MainScene", 0, MainScene);

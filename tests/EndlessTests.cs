@@ -115,15 +115,20 @@ public class EndlessTests
     public void GameOverShowsAtMostTwoLabelsByTheirRules()
     {
         Session s = Playing(); // seed 1 also makes the free stars wait for 3 games of the first session
-        string[][] shown = new string[7][];
-        for (int game = 0; game < 7; game++)
+        string[] shown = new string[15];
+        for (int game = 0; game < 15; game++)
         {
             s.Play("hit obstacle", "wait 1.2");
-            shown[game] = Session.Labels("GameOverPage");
+            shown[game] = string.Join(" ", Session.Labels("GameOverPage")).Replace("GOFreeGiftLabel", "Gift").Replace("Label", "").Replace("GO", "");
             s.Play("click UIManager/GameOverPage OnRefreshButton", "wait 0.2");
         }
-        string[] gift = { "GOFreeGiftLabel" }, stars = { "GOFreeGiftLabel", "GOFreeStarsLabel" }, invite = { "GOFreeGiftLabel", "GOInviteFrindsLabel" };
-        Assert.Equal(new[] { gift, gift, stars, stars, stars, invite, gift }, shown);
+        Assert.Equal(new[] { "Gift", "Gift", "Gift FreeStars", "Gift FreeStars", "Gift FreeStars", "Gift InviteFrinds", "Gift", "Gift", "Gift",
+            "Gift RateUs", "Gift TryLevels", "Gift InviteFrinds", "Gift", "Gift TryModes", "Gift" }, shown);
+
+        Session second = new Session(s.DataFolder);
+        second.Play("wait 7", "click UIManager/MainPage OnStartGame", "wait 0.3", "hit obstacle", "wait 1.2", "click UIManager/GameOverPage OnRefreshButton",
+            "wait 0.2", "hit obstacle", "wait 1.2");
+        Assert.Equal(new[] { "GOFreeGiftLabel", "GOTryOurNewGame" }, Session.Labels("GameOverPage"));
     }
 
     [Fact]

@@ -19,8 +19,7 @@ public class LevelTests
     private static void Win(Session s, string button)
     {
         s.Play("click " + button + "/uiUnlockedGO OnPlay", "wait 0.2", "pass");
-        s.WaitFor(() => GameObject.FindWithTag("Finish") != null);
-        s.Play("enter Finish", "wait 1");
+        s.Finish();
     }
 
     [Fact]

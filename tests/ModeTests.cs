@@ -26,12 +26,6 @@ public class ModeTests
         return s;
     }
 
-    private static void Finish(Session s)
-    {
-        s.WaitFor(() => GameObject.FindWithTag("Finish") != null);
-        s.Play("enter Finish", "wait 1");
-    }
-
     [Fact]
     public void TheModesPageShowsEachModesProgress()
     {
@@ -49,7 +43,7 @@ public class ModeTests
         Assert.True(GameManager.Instance.userData.DisplayModeLabel);
 
         s.Play("click " + Modes + "LimitPlayer OnPlayNormalMode", "click " + ModeLevels + "1/uiUnlockedGO OnPlay", "wait 0.2");
-        Finish(s);
+        s.Finish();
         s.Play("click UIManager/WinPage OnHomeButton", "click UIManager/MainPage OnModLevelPlage");
         Assert.Contains(Modes + "LimitPlayer/uiLevelCurrent: 1", s.Screen);
         Assert.Contains("percentageText: 3%", s.Screen);
@@ -70,7 +64,7 @@ public class ModeTests
             s.Play("click " + ModeLevels + level + "/uiUnlockedGO OnPlay", "wait 0.2");
             Assert.Contains("ball: Player_Default02(Clone)", s.Screen);
             Assert.Equal("Default02_" + level, GameManager.Instance.levelLoader.currentLevel.name);
-            Finish(s);
+            s.Finish();
             s.Play("click UIManager/WinPage OnRefreshButton");
             Assert.Equal(new[] { 1, 2, 3 }.Take(level), GameManager.Instance.userData.GetModFinishedLevel(PlayerType.Default02, World.Normal).OrderBy(i => i));
         }

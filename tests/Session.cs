@@ -46,6 +46,13 @@ public class Session
         }
     }
 
+    // Lets the ball fall to the level's finish and cross it.
+    public void Finish()
+    {
+        WaitFor(() => GameObject.FindWithTag("Finish") != null);
+        Play("enter Finish", "wait 1");
+    }
+
     // The texts of the labels shown on the page, in their order.
     public static string[] Labels(string page)
     {

@@ -65,9 +65,32 @@ namespace UnityEngine.UI
         public UnityEvent onClick = new UnityEvent();
     }
 
+    // Switching a toggle on switches off the others of its group; each change calls the listeners.
     public class Toggle : Selectable
     {
-        public bool isOn;
+        [SerializeField]
+        private bool isOnValue;
+        public ToggleGroup group;
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+
+        public bool isOn
+        {
+            get { return isOnValue; }
+            set
+            {
+                if (isOnValue == value) return;
+                isOnValue = value;
+                if (value && group != null)
+                {
+                    foreach (Toggle other in FindObjectsOfType<Toggle>()) if (other != this && other.group == group) other.isOn = false;
+                }
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
     }
 
     public class InputField : Selectable
