@@ -20,23 +20,24 @@ namespace GameHost
         private readonly List<Collider2D> contacts = new List<Collider2D>();
         private bool paused;
 
+        // The game's static fields as they are before it runs: their first values, and no objects yet.
+        private static readonly Dictionary<FieldInfo, object> firstStatics = typeof(GameManager).Assembly.GetTypes()
+            .Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly)
+            .ToDictionary(f => f, f => f.FieldType.IsValueType || f.FieldType == typeof(string) ? f.GetValue(null) : null);
+
         public Game()
         {
             Scenes.Register();
         }
 
-        // A fresh start, as a new process: the game's static fields cleared (as Unity's domain reload does),
-        // then the splash scene.
+        // A fresh start, as a new process: the game's static fields back to their first values (as Unity's
+        // domain reload does), then the splash scene.
         public void Start()
         {
             Runtime.Reset();
-            foreach (Type t in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                }
-            }
+            foreach (KeyValuePair<FieldInfo, object> first in firstStatics) first.Key.SetValue(null, first.Value);
             paused = false;
             contacts.Clear();
             Runtime.LoadScene("Splash");
@@ -172,6 +173,7 @@ namespace GameHost
             if (type == typeof(List<string>)) return value.Split(',').Select(s => s.Trim()).ToList();
             if (type == typeof(List<int>)) return value.Split(',').Select(s => int.Parse(s.Trim())).ToList();
             if (type.IsPrimitive) return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            if (type == typeof(LayerStruct)) return new LayerStruct { layers = (List<int>)Convert(value, typeof(List<int>)) };
             throw new ArgumentException("can't give a " + type.Name + " from the host");
         }
 
@@ -359,7 +361,7 @@ namespace GameHost
 
         private static Array ToArray(string value, Type element)
         {
-            string[] parts = value.Split(',', StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = value.Split(element == typeof(LayerStruct) ? ';' : ',', StringSplitOptions.RemoveEmptyEntries);
             Array array = Array.CreateInstance(element, parts.Length);
             for (int i = 0; i < parts.Length; i++) array.SetValue(Convert(parts[i].Trim(), element), i);
             return array;
