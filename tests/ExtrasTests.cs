@@ -124,7 +124,8 @@ public class ExtrasTests
             {
                 s.Play("click " + path + " OnButton");
                 Assert.Contains("popups: InvitePopup", s.Screen);
-                s.Play("click UIManager/InvitePopup OnCancelBtn");
+                Assert.Contains("[url] market://details?id=com.norsatra.balls", s.Play("click UIManager/InvitePopup OnInviteButton"));
+                Assert.DoesNotContain("InvitePopup", s.Screen);
             }
             else if (label == "GOFreeStarsLabel")
             {
