@@ -146,6 +146,7 @@ namespace GameHost
                     break;
                 case PlayerType.FlappyPlayer:
                     player = Jumper(go.AddComponent<FlappyPlayer>());
+                    ((FlappyPlayer)player).degree = 0f;
                     break;
                 case PlayerType.Egyptian:
                     Egyptian egyptian = go.AddComponent<Egyptian>();

@@ -19,6 +19,14 @@ public class ModeTests
         return s;
     }
 
+    // A fresh start playing the first level of a mode.
+    private static Session FirstLevel(PlayerType mode)
+    {
+        Session s = AtModes();
+        s.Play("click " + Modes + mode + " OnPlayNormalMode", "click " + ModeLevels + "1/uiUnlockedGO OnPlay", "wait 0.3");
+        return s;
+    }
+
     private static Session Endless(PlayerType mode)
     {
         Session s = AtModes();
@@ -133,19 +141,22 @@ public class ModeTests
     }
 
     [Fact]
-    public void ZonesStopThreePointAndFlappyJumpsAndStayingKillsTheThreePointPlayer()
+    public void ZonesStopFlappyFlapsAndThreePointShotsAndStayingKillsTheThreePointPlayer()
     {
-        Session s = AtModes();
-        s.Play("click " + Modes + "FlappyPlayer OnPlayNormalMode", "click " + ModeLevels + "1/uiUnlockedGO OnPlay", "wait 0.5", "enter ThreePointLimit");
+        Session s = FirstLevel(PlayerType.FlappyPlayer);
+        s.Play("enter ThreePointLimit");
         Assert.True(((FlappyPlayer)GameManager.Instance.playerManager.currentPlayer).isInsideCircle);
+        s.Play("wait 0.5");
+        float falling = Body.velocity.y;
         s.Play("tap");
-        Assert.True(Body.velocity.y < 0, "no flap inside the circle");
+        Assert.True(Body.velocity.y < falling, "no flap inside the circle");
         s.Play("exit ThreePointLimit", "tap");
         Assert.True(Body.velocity.y > 0);
+        Assert.Equal(0f, Body.velocity.x);
 
-        s = AtModes();
+        s = FirstLevel(PlayerType.ThreePointLimit);
         int cantJump = 0;
-        s.Play("click " + Modes + "ThreePointLimit OnPlayNormalMode", "click " + ModeLevels + "1/uiUnlockedGO OnPlay", "wait 0.5", "enter ThreePointLimit");
+        s.Play("enter ThreePointLimit");
         EventManager.Instance.onThreePointLimitCantJump += () => cantJump++;
         s.Play("tap", "exit ThreePointLimit", "pass");
         Assert.Equal(1, cantJump);
@@ -168,8 +179,8 @@ public class ModeTests
         s.Play("wait 0.5", "hold 1");
         Assert.True(Body.velocity.y > shortJump + 5, "a longer hold jumps higher");
 
-        s = AtModes();
-        s.Play("click " + Modes + "WallToWall OnPlayNormalMode", "click " + ModeLevels + "1/uiUnlockedGO OnPlay", "wait 0.3", "tap");
+        s = FirstLevel(PlayerType.WallToWall);
+        s.Play("tap");
         int side = Math.Sign(Body.velocity.x);
         s.Play("wait 0.3", "tap");
         Assert.Equal(side, Math.Sign(Body.velocity.x));
@@ -184,14 +195,14 @@ public class ModeTests
         s.Play("tap");
         Assert.InRange(Body.velocity.y, 8.5f, 9f);
 
-        s = AtModes();
-        s.Play("click " + Modes + "Default01 OnPlayNormalMode", "click " + ModeLevels + "1/uiUnlockedGO OnPlay", "wait 0.2", "tap");
+        s = FirstLevel(PlayerType.Default01);
+        s.Play("tap");
         int side = Math.Sign(Body.velocity.x);
         s.Play("wait 0.2", "hit Wall", "wait 0.1", "tap");
         Assert.Equal(-side, Math.Sign(Body.velocity.x));
 
-        s = AtModes();
-        s.Play("click " + Modes + "Default03 OnPlayNormalMode", "click " + ModeLevels + "1/uiUnlockedGO OnPlay", "wait 0.2", "tap");
+        s = FirstLevel(PlayerType.Default03);
+        s.Play("tap");
         side = Math.Sign(Body.velocity.x);
         s.Play("wait 0.2", "hit Wall", "wait 0.1", "tap");
         Assert.Equal(side, Math.Sign(Body.velocity.x));
