@@ -75,7 +75,7 @@ namespace GameHost
                     default: throw new ArgumentException("unknown command '" + w[0] + "'");
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+            catch (Exception e)
             {
                 Runtime.Print("host", e.Message);
             }
@@ -88,7 +88,8 @@ namespace GameHost
         {
             for (int i = 0; i < count && !paused; i++)
             {
-                contacts.RemoveAll(c => !c || !c.gameObject.activeInHierarchy);
+                GameObject ball = GameObject.FindWithTag("ball");
+                contacts.RemoveAll(c => !c || !c.gameObject.activeInHierarchy || !ball);
                 foreach (Collider2D c in contacts.ToList()) Contact("OnTriggerStay2D", Ball(), c);
                 Runtime.Frame(FrameTime);
             }

@@ -116,6 +116,11 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             pendingScene = null;
+            if (!sceneBuilders.ContainsKey(name))
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+                return;
+            }
             foreach (GameObject go in LiveObjects().Where(g => g.transform.parent == null && !g.keepOnLoad)) DestroyNow(go);
             long first = order;
             ActiveScene = new Scene(name, sceneIndices[name]);
