@@ -98,8 +98,15 @@ namespace GameHost
         // In the background no frame runs, but the world's clock goes on.
         private void Wait(float seconds)
         {
-            if (paused) Thread.Sleep((int)(seconds * 1000));
-            else Frames((int)Math.Round(seconds / FrameTime));
+            if (paused)
+            {
+                Thread.Sleep((int)(seconds * 1000));
+                Runtime.PassInBackground(seconds);
+            }
+            else
+            {
+                Frames((int)Math.Round(seconds / FrameTime));
+            }
         }
 
         private void Touch(TouchPhase phase, Vector2 position, int frames)
@@ -118,17 +125,27 @@ namespace GameHost
             Touch(TouchPhase.Ended, ScreenCenter + new Vector2(400 * direction, 0), 1);
         }
 
-        // A button press: the public method of a script on the object at path (or on the object that holds it),
-        // with the button's argument. Only what is on screen can be pressed.
+        // What no button a player sees calls: the store's and the phone's messages, cheats, and the debug panel (MainPage's)
+        // unless the build ticks it; a locked level button has no play button.
+        private static readonly string[] NotButtons = { "buysuccess", "viewsuccess", "UnlockAll", "UnlockAllChars", "DebugAddCoins" };
+        private static readonly string[] DebugPanel = { "OnDebugButton", "OnFieldChanged", "OnDebugUnlockAllLevels" };
+
+        // A button press: the public method of a UI script on the object at path (or on the object that holds it),
+        // with the button's argument; in the level-test scene, a design tool's method, as the editor calls it.
+        // Only what is on screen can be pressed.
         private void Click(string path, string method, string arg)
         {
             GameObject go = Find(path);
+            bool designTool = Runtime.ActiveScene.name == "LevelTest";
+            if (NotButtons.Contains(method) || (go.transform.root.name != "UIManager" && !designTool)) throw new ArgumentException("no button calls " + method + " on " + path);
             foreach (MonoBehaviour mb in go.GetComponentsInParent<MonoBehaviour>())
             {
                 MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
                 if (m == null) continue;
                 if (!OnScreen(mb)) throw new ArgumentException(mb.name + " is not on screen");
+                if (DebugPanel.Contains(method) && !(bool)Build.Get(mb, "activateDebug")) throw new ArgumentException("the debug panel is not in this build");
+                if (mb is LevelSelectorBase level && level.locked && method == "OnPlay") throw new ArgumentException(mb.name + " is locked");
                 object[] args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
                 try
                 {

@@ -150,7 +150,8 @@ public class EndlessTests
         s.Play("tap", "wait 0.2");
         Assert.Contains("alive", s.Screen);
 
-        s.Play("pass", "hit obstacle", "wait 1.2");
+        s.Play("pass", "hit obstacle", "wait 0.3", "tap", "wait 0.9");
+        Assert.Contains("dead", s.Screen);
         Assert.Contains("page: 14 TutorialPage", s.Screen);
         Assert.Contains("TutorialPage/Container/losePage", s.Screen);
         Assert.Contains("currentScore: 2", s.Screen);

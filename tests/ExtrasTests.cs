@@ -47,8 +47,7 @@ public class ExtrasTests
         log = s.Play("click " + Store + " buy", "click " + Store + " buyads");
         Assert.Contains("[android] startbuy(buyball)", log);
         Assert.Contains("[android] startbuy(removeads)", log);
-        UIData._Instance.buysuccess("unlockcharacter"); // the store's success message, as the phone sends it
-        Assert.Contains(Store + "/Container/playBtn", s.Screen);
+        Assert.Contains(Store + "/Container/playBtn", s.Screen); // owned already: MainPage unlocks every character
 
         s.Play("click " + Store + "/Container/playBtn OnPlayBtn", "wait 0.2");
         Assert.Contains("page: 0 MainPage", s.Screen);

@@ -73,7 +73,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void TheLastLevelLeadsToTheCreditsAndLevelSevenAsksForAReviewOnce()
+    public void TheLastLevelLeadsToTheCreditsAndLevelSevenAsksForAReview()
     {
         Session s = AtSelector();
         UIData._Instance.buysuccess("unlocklevel"); // the store's success message, as the phone sends it

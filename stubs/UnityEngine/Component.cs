@@ -103,18 +103,22 @@ namespace UnityEngine
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
-            Vector3 worldPosition = position;
+            Vector3 worldPosition = position, worldScale = lossyScale;
             Quaternion worldRotation = rotation;
             if (parentValue != null) parentValue.children.Remove(this);
             parentValue = newParent;
             if (newParent != null) newParent.children.Add(this);
             if (worldPositionStays)
             {
+                Vector3 parentScale = newParent == null ? Vector3.one : newParent.lossyScale;
+                localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
                 position = worldPosition;
                 rotation = worldRotation;
             }
             if (!Runtime.loading) Runtime.RefreshActivation(gameObject);
         }
+
+        private static float Divide(float a, float b) { return b == 0 ? 0 : a / b; }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }

@@ -24,6 +24,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
         internal float resumeAt;
+        internal int yieldFrame;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
@@ -36,9 +37,13 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
+        [NonSerialized]
         internal bool awoken;
+        [NonSerialized]
         internal bool enableCalled;
+        [NonSerialized]
         internal bool started;
+        [NonSerialized]
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public static void print(object message) { Debug.Log(message); }

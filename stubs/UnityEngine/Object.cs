@@ -195,7 +195,8 @@ namespace UnityEngine
             Type vt = value.GetType();
             if (vt.IsSerializable && vt.Assembly != typeof(object).Assembly && !(value is Delegate))
             {
-                object copy = vt.IsValueType ? value : Activator.CreateInstance(vt, true);
+                object copy = vt.IsValueType ? value : vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(vt, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
                 for (Type t = vt; t != null && t != typeof(object); t = t.BaseType)
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

@@ -121,7 +121,7 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
                 return;
             }
-            foreach (GameObject go in LiveObjects().Where(g => g.transform.parent == null && !g.keepOnLoad)) DestroyNow(go);
+            foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(go);
             long first = order;
             ActiveScene = new Scene(name, sceneIndices[name]);
             loading = true;
@@ -292,10 +292,11 @@ namespace UnityEngine
                     bool ready;
                     if (w is WaitForEndOfFrame) ready = endOfFrame;
                     else if (endOfFrame) ready = false;
+                    else if (Time.frameCount == co.yieldFrame) ready = false;
                     else if (w is WaitForSeconds) ready = Time.time >= co.resumeAt;
                     else if (w is Coroutine inner) ready = inner.done;
                     else if (w is WWW www) ready = www.WaitDone();
-                    else ready = Time.frameCount > co.resumeAt;
+                    else ready = true;
                     if (ready) Advance(co);
                 }
             }
@@ -330,7 +331,8 @@ namespace UnityEngine
                     continue;
                 }
                 co.waitingOn = y;
-                co.resumeAt = y is WaitForSeconds wait ? Time.time + wait.seconds : Time.frameCount;
+                co.yieldFrame = Time.frameCount;
+                co.resumeAt = y is WaitForSeconds wait ? Time.time + wait.seconds : 0f;
                 return;
             }
             co.done = true;
@@ -392,6 +394,12 @@ namespace UnityEngine
                 invokes.RemoveAll(i => i.target == (object)mb);
             }
             c.destroyed = true;
+        }
+
+        // While the app is in the background no frame runs, but the real clock goes on.
+        public static void PassInBackground(float seconds)
+        {
+            Time.realtimeSinceStartup += seconds;
         }
 
         // The app goes to the background (true) or comes back (false).

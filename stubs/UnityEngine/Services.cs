@@ -146,12 +146,13 @@ namespace UnityEngine
             request = client.GetStringAsync(target);
         }
 
-        // Waits for the answer (the frame stands still meanwhile) and fills text or error.
+        // Gives the answer a moment of real time each frame; once it is in, fills text or error.
         internal bool WaitDone()
         {
             try
             {
-                text = request.GetAwaiter().GetResult();
+                if (!request.Wait(TimeSpan.FromMilliseconds(20))) return false;
+                text = request.Result;
             }
             catch (Exception e)
             {

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI (UnityEngine.UI) and events (UnityEngine.Events): the widgets keep their
-// state (text, sprite, fill, interactable, toggle, input) for the host's screen; buttons call their listeners.
+// state (text, sprite, fill, interactable, toggle, input) for the host's screen; buttons call their listeners
+// (added in code, so Instantiate does not copy them).
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
+        [NonSerialized]
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
@@ -21,6 +23,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0>
     {
+        [NonSerialized]
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
@@ -29,6 +32,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0, T1>
     {
+        [NonSerialized]
         private readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
         public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in listeners.ToArray()) a(arg0, arg1); }

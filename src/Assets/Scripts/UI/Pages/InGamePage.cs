@@ -12,6 +12,8 @@ public class InGamePage : AbstractMenuPage
     [SerializeField]
     private GameObject noMoreTaps;
 
+    private bool waitingForFirstTap;
+
     protected override void Awake()
     {
         base.Awake();
@@ -25,6 +27,7 @@ public class InGamePage : AbstractMenuPage
         PlayerType _type = GameManager.Instance.currentLevel.currentGameplay;
         uiTimeOrTries.gameObject.SetActive(_type == PlayerType.TimePlayer || _type == PlayerType.LimitPlayer);
         noMoreTaps.SetActive(false);
+        waitingForFirstTap = GameManager.Instance.fromTutorial && PlayerManager.isPlayerDead;
     }
 
     private void Update()
@@ -34,8 +37,9 @@ public class InGamePage : AbstractMenuPage
             uiScore.text = GameManager.Instance.ActualScore.ToString();
 
             // The tutorial's ball waits, idle, for the player's first tap.
-            if (GameManager.Instance.fromTutorial && PlayerManager.isPlayerDead && Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Began)
+            if (waitingForFirstTap && Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Began)
             {
+                waitingForFirstTap = false;
                 GameManager.Instance.playerManager.ExitTutorialMode();
             }
         }
