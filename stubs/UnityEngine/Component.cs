@@ -23,7 +23,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
         public T[] GetComponentsInParent<T>() { return owner.GetComponentsInParent<T>(); }
-        public bool CompareTag(string t) { return owner.tag == t; }
         public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
 
         // Per-frame work of engine components (animation clocks, sounds); scripts use Update.
@@ -76,7 +75,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotationValue = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
         {
@@ -121,7 +119,6 @@ namespace UnityEngine
         private static float Divide(float a, float b) { return b == 0 ? 0 : a / b; }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)

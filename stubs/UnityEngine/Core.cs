@@ -15,20 +15,15 @@ namespace UnityEngine
         public static float deltaTime;
         public static float fixedDeltaTime = 1f / 60f;
         public static float realtimeSinceStartup;
-        public static float timeScale = 1f;
         public static int frameCount;
-        public static float unscaledDeltaTime { get { return deltaTime; } }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public enum KeyCode
@@ -43,7 +38,6 @@ namespace UnityEngine
     {
         private static readonly List<Touch> touchList = new List<Touch>();
         private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
         private static bool mouseDown, mouseUp, mouseHeld;
 
         public static bool multiTouchEnabled = true;
@@ -54,23 +48,19 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return touchList[index]; }
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-        public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 
         // Host side: what the player's finger, keys and mouse do in the coming frame.
         public static void SetTouch(TouchPhase phase, Vector2 position)
         {
-            Vector2 last = touchList.Count > 0 ? touchList[0].position : position;
             touchList.Clear();
-            touchList.Add(new Touch { fingerId = 0, phase = phase, position = position, deltaPosition = position - last, tapCount = 1 });
+            touchList.Add(new Touch { phase = phase, position = position });
         }
 
         public static void PressKey(KeyCode key)
         {
             keysDown.Add(key);
-            keysHeld.Add(key);
         }
 
         public static void SetMouse(Vector2 position, bool held)
@@ -91,7 +81,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             keysDown.Clear();
-            keysHeld.Clear();
             mouseDown = mouseUp = false;
             if (touchList.Count > 0 && (touchList[0].phase == TouchPhase.Ended || touchList[0].phase == TouchPhase.Canceled)) touchList.Clear();
         }
@@ -128,11 +117,9 @@ namespace UnityEngine
     {
         public static int targetFrameRate = -1;
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
         public static string dataPath { get { return Runtime.AssetsFolder; } }
         public static string persistentDataPath { get { return Runtime.DataFolder; } }
         public static void OpenURL(string url) { Runtime.Print("url", url); }
-        public static void Quit() { Runtime.Quit(); }
     }
 
     public static class QualitySettings
@@ -158,7 +145,6 @@ namespace UnityEngine
         public static void InitState(int seed) { random = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-        public static float value { get { return (float)random.NextDouble(); } }
     }
 
     // Kept in <data folder>/PlayerPrefs.json, written on every change so that a second start finds it.
@@ -191,29 +177,17 @@ namespace UnityEngine
             return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? (int)v.GetDouble() : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? (float)v.GetDouble() : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         }
 
         public static void SetInt(string key, int value) { Set(key, JsonSerializer.SerializeToElement(value)); }
-        public static void SetFloat(string key, float value) { Set(key, JsonSerializer.SerializeToElement(value)); }
         public static void SetString(string key, string value) { Set(key, JsonSerializer.SerializeToElement(value)); }
 
         public static void DeleteKey(string key)
         {
             if (Values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         private static void Set(string key, JsonElement value)

@@ -63,8 +63,6 @@ namespace UnityEngine
             Runtime.RefreshActivation(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         internal void Attach(Component c)
         {
             c.owner = this;

@@ -93,11 +93,5 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) { Runtime.ScheduleInvoke(this, methodName, time); }
-
-        public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
-
-        public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Runtime.IsInvoking(this, methodName); }
     }
 }

@@ -36,12 +36,6 @@ namespace UnityEngine
         private Vector2 force;
         private float? moveRotation;
 
-        public bool isKinematic
-        {
-            get { return bodyType != RigidbodyType2D.Dynamic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
 
         public float rotation
@@ -65,8 +59,6 @@ namespace UnityEngine
         }
 
         public void MoveRotation(float angle) { moveRotation = angle; }
-
-        public void MovePosition(Vector2 p) { position = p; }
 
         internal void PhysicsStep(float dt)
         {
@@ -160,10 +152,8 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; }
-        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Vector2 relativeVelocity;
 
         public Collision2D(Collider2D collider) { this.collider = collider; }
     }
