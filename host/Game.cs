@@ -201,16 +201,16 @@ namespace GameHost
                 ?? throw new ArgumentException("no ball in play");
         }
 
-        // The collider with that tag nearest to the ball, or to a point.
+        // The collider with that tag nearest to the ball, or to a point; among the preferred ones first, if any.
         private static Collider2D Tagged(string tag)
         {
             return Tagged(tag, GameObject.FindWithTag("ball") != null ? Ball().transform.position : Vector3.zero);
         }
 
-        private static Collider2D Tagged(string tag, Vector3 from)
+        private static Collider2D Tagged(string tag, Vector3 from, Func<Collider2D, bool> preferred = null)
         {
             return GameObject.FindGameObjectsWithTag(tag).Select(o => o.GetComponent<Collider2D>()).Where(c => c != null)
-                .OrderBy(c => (c.transform.position - from).sqrMagnitude).FirstOrDefault()
+                .OrderBy(c => preferred != null && preferred(c) ? 0 : 1).ThenBy(c => (c.transform.position - from).sqrMagnitude).FirstOrDefault()
                 ?? throw new ArgumentException("nothing tagged " + tag);
         }
 
@@ -220,9 +220,7 @@ namespace GameHost
         {
             Collider2D ball = Ball();
             Rigidbody2D rb = ball.attachedRigidbody;
-            Collider2D other = GameObject.FindGameObjectsWithTag(tag).Select(o => o.GetComponent<Collider2D>()).Where(c => c != null)
-                .OrderBy(c => Towards(rb, c) ? 0 : 1).ThenBy(c => (c.transform.position - ball.transform.position).sqrMagnitude).FirstOrDefault()
-                ?? throw new ArgumentException("nothing tagged " + tag);
+            Collider2D other = Tagged(tag, ball.transform.position, c => Towards(rb, c));
             if (Towards(rb, other))
             {
                 rb.velocity = Upright(other) ? new Vector2(-rb.velocity.x, rb.velocity.y) : new Vector2(rb.velocity.x, -rb.velocity.y);

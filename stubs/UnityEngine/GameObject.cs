@@ -138,11 +138,10 @@ namespace UnityEngine
         {
             if (name.Contains("/"))
             {
-                string[] parts = name.Trim('/').Split('/');
+                string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
                 foreach (GameObject root in Runtime.LiveObjects().Where(go => go.transform.parent == null && go.name == parts[0]))
                 {
-                    Transform t = root.transform;
-                    for (int i = 1; i < parts.Length && t != null; i++) t = t.children.FirstOrDefault(c => c.gameObject.name == parts[i]);
+                    Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
                     if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
                 }
                 return null;
