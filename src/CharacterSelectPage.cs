@@ -329,6 +329,7 @@ public class CharacterSelectPage : AbstractMenuPage
 	public void OnIapBtnFailed(Product _prod, PurchaseFailureReason _reason)
 	{
 		purchased = false;
+		swipeStart = true;
 		Swap();
 		GameManager.Instance.network.CancelPing();
 	}
@@ -485,7 +486,7 @@ public class CharacterSelectPage : AbstractMenuPage
 	{
 		print("第几个============" + currentIndex);
 		print(characterContainer.GetChild(currentIndex).GetComponent<UICharacter>().skinId);
-		GameManager.Instance.UnlockCharacter(currentIndex);
+		GameManager.Instance.UnlockCharacter(GameManager.Instance.playerManager.playerSkins.IndexOf(skins[currentIndex]));
 		Refresh();
 	}
 

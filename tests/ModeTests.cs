@@ -123,6 +123,12 @@ public class ModeTests
         Assert.Contains("alive", s.Screen);
         s.Play("wait 1");
         Assert.Contains("dead", s.Screen);
+
+        // A later round's last tap waits as long again.
+        s.Play("wait 1.5", "click UIManager/GameOverPage OnRefreshButton", "wait 0.2");
+        while (!s.Screen.Contains("uiTimeOrTries: 0")) s.Play("tap");
+        s.Play("tap", "wait 4.5");
+        Assert.Contains("alive", s.Screen);
     }
 
     [Fact]
@@ -229,7 +235,10 @@ public class ModeTests
         Assert.Equal(-Math.Sign(angle), Math.Sign(Body.rotation));
 
         s.Play("set LevelLoaderManager debugWorld Reverse", "set LevelLoaderManager debugGameModes ReversePlayer", "set LevelLoaderManager topToBottom False",
-            "click LevelLoaderManager ResetLevel", "wait 1");
+            "click LevelLoaderManager ResetLevel");
+        Assert.InRange(Ball.transform.position.y, -4.5f, -3.5f); // the reverse world's start, below
+        Assert.DoesNotContain(EventManager.Instance.onFinishLevel.GetInvocationList(), handler => handler.Target is Egyptian); // put away, it no longer listens
+        s.Play("wait 1");
         Assert.Contains("ball: Player_ReversePlayer(Clone)", s.Screen);
         Assert.True(Body.velocity.y > 0, "the reverse world pulls up");
         CameraFollow2D follow = Camera.main.GetComponent<CameraFollow2D>();
@@ -244,6 +253,8 @@ public class ModeTests
         s.Play("tap");
         Assert.True(Body.velocity.y > 0);
         Assert.NotEqual(turned.eulerAngles.z, pair.transform.GetChild(0).rotation.eulerAngles.z);
+        s.Play("set LevelLoaderManager debugGameModes SpinAround", "set LevelLoaderManager debugPlayerStructure OneBall", "click LevelLoaderManager ResetLevel");
+        Assert.DoesNotContain(EventManager.Instance.onFinishLevel.GetInvocationList(), handler => handler.Target is DoublePairs); // put away, it no longer listens
 
         s = LevelTest("SpinAround");
         Assert.Equal(-3f, Body.velocity.y, 2);

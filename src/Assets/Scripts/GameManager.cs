@@ -172,6 +172,7 @@ public class GameManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         userData = new UserData(endlessListNames, skinManager);

@@ -177,7 +177,7 @@ public class PlayerManager : MonoBehaviour {
                 cameraFollow.upperBorder.transform.localPosition = camLowBorder;
             }
         }
-        currentStartPosition = _currentGameplay == PlayerType.FlappyPlayer ? flappyStartPos : startPositon;
+        if (_world != World.Reverse) currentStartPosition = _currentGameplay == PlayerType.FlappyPlayer ? flappyStartPos : startPositon;
         previousWorld = _world;
     }
 

@@ -6,7 +6,7 @@ public class ReversePlayer : BasePlayer {
 
     private bool isPlayerDead;
 
-    private void FixedUpdate() {
+    private void Update() {
         if (!isPlayerDead && Input.touchCount == 1) {
             if (Input.GetTouch(0).phase == TouchPhase.Began) {
                 OnTap();

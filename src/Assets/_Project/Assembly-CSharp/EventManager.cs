@@ -300,10 +300,10 @@ public class EventManager
 
 	public void SendOnKiipCurrencyReward(int quantity)
 	{
+		GameManager.Instance.AddFreeStars(quantity);
 		if (onKiipCurrencyReward != null)
 		{
 			Debug.Log("Coins added" + quantity);
-			GameManager.Instance.AddFreeStars(quantity);
 			onKiipCurrencyReward(quantity);
 		}
 	}

@@ -128,6 +128,7 @@ public class LimitPlayer : BasePlayer
 		this.gameObject.SetActive(true);
 		visual.ActivateVisualPlayer();
 		StopCoroutine("DieCounterCoroutine");
+		this.dieCounter = 0f;
 	}
 	
 	public override void EnterIdleState()

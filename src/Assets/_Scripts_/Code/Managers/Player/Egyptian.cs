@@ -92,5 +92,6 @@ public class Egyptian : BasePlayer {
 
     public override void UnregisterToEvents () {
 		EventManager.Instance.onPlayerDeath -= OnPlayerDeath;
+		EventManager.Instance.onFinishLevel -= OnFinishLevel;
 	}
 }

@@ -84,5 +84,6 @@ public class DoublePairs : BasePlayer {
 
     public override void UnregisterToEvents () {
 		EventManager.Instance.onPlayerDeath -= OnPlayerDeath;
+		EventManager.Instance.onFinishLevel -= OnFinishLevel;
     }
 }
