@@ -124,11 +124,12 @@ public class ModeTests
         s.Play("wait 1");
         Assert.Contains("dead", s.Screen);
 
-        // A later round's last tap waits as long again.
+        // A later round's last tap waits as long again; a death before the wait ends is the only one.
         s.Play("wait 1.5", "click UIManager/GameOverPage OnRefreshButton", "wait 0.2");
         while (!s.Screen.Contains("uiTimeOrTries: 0")) s.Play("tap");
         s.Play("tap", "wait 4.5");
         Assert.Contains("alive", s.Screen);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(s.Play("hit obstacle", "wait 2"), "dieSound"));
     }
 
     [Fact]

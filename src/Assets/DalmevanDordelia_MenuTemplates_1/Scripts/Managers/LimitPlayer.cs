@@ -198,6 +198,6 @@ public class LimitPlayer : BasePlayer
 			yield return null;
 		}
 		this.isTimerActivated = false;
-		EventManager.Instance.SendPlayerDeathEvent();
+		if (!PlayerManager.isPlayerDead) EventManager.Instance.SendPlayerDeathEvent();
 	}
 }
