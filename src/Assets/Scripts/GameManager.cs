@@ -355,13 +355,13 @@ public class GameManager : MonoBehaviour
     {
         userData.UnlockCharacter(_index);
 
-        if (UIManager.Instance.currentPageIndex == 5)
+        if (UIManager.Instance.currentPageIndex == (int)MenuPages.CHARACTER_SELECT)
         {
             var page = UIManager.Instance.currentPage as CharacterSelectPage;
             page.Refresh();
         }
 
-        if (UIManager.Instance.currentPageIndex == 6)
+        if (UIManager.Instance.currentPageIndex == (int)MenuPages.GAMEOVER)
         {
             EventManager.Instance.SendOnBuyComplete();
         }

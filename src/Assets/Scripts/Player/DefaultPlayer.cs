@@ -109,7 +109,7 @@ public class DefaultPlayer : BasePlayer {
         rb.gravityScale = 0f;
 		rb.rotation = 0f;
 
-        if(UIManager.Instance.currentPageIndex != 0) {
+        if(UIManager.Instance.currentPageIndex != (int)MenuPages.MAIN_PAGE) {
 			this.inIdleState = true;
         }
 

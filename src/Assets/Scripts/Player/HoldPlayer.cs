@@ -102,7 +102,7 @@ public class HoldPlayer : BasePlayer
         rb.velocity = Vector2.zero;
         rb.gravityScale = 0f;
         rb.rotation = 0f;
-        if(UIManager.Instance.currentPageIndex != 0)
+        if(UIManager.Instance.currentPageIndex != (int)MenuPages.MAIN_PAGE)
         {
             inIdleState = true;
         }

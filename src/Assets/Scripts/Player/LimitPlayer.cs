@@ -136,7 +136,7 @@ public class LimitPlayer : BasePlayer
 		rb.velocity = Vector2.zero;
 		rb.gravityScale = 0f;
 		rb.rotation = 0f;
-		if (UIManager.Instance.currentPageIndex != 0)
+		if (UIManager.Instance.currentPageIndex != (int)MenuPages.MAIN_PAGE)
 		{
 			this.inIdleState = true;
 		}

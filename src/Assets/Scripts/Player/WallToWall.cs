@@ -96,7 +96,7 @@ public class WallToWall : BasePlayer
 		rb.velocity = Vector2.zero;
 		rb.gravityScale = 0f;
 		rb.rotation = 0;
-		if(UIManager.Instance.currentPageIndex != 0)
+		if(UIManager.Instance.currentPageIndex != (int)MenuPages.MAIN_PAGE)
 			inIdleState = true;
 		gameObject.SetActive (true);
 		visual.ActivateVisualPlayer();

@@ -95,7 +95,7 @@ public class SocialManager : MonoBehaviour
 
 	private IEnumerator CheckInternetConnection()
 	{
-		while (!isInitialized && UIManager.Instance.currentPageIndex == 0)
+		while (!isInitialized && UIManager.Instance.currentPageIndex == (int)MenuPages.MAIN_PAGE)
 		{
 			GameManager.Instance.network.SilentPingService(Initialize, null);
 			yield return new WaitForSeconds(5f);
@@ -104,7 +104,7 @@ public class SocialManager : MonoBehaviour
 
 	private void OnApplicationPause(bool _status)
 	{
-		if (!_status && !isInitialized && UIManager.Instance.currentPageIndex == 0)
+		if (!_status && !isInitialized && UIManager.Instance.currentPageIndex == (int)MenuPages.MAIN_PAGE)
 		{
 			GameManager.Instance.network.SilentPingService(Initialize, null);
 		}

@@ -44,7 +44,7 @@ public class LevelSelectorMode : LevelSelectorBase
 
         EventManager.Instance.SendOnStartGameEvent(_levelInfo, false);
 
-        UIManager.Instance.ChangePage(1);
+        UIManager.Instance.ChangePage((int)MenuPages.GAMEPLAY);
 
         GameManager.Instance.playerManager.currentPlayer.OnTap();
 	}
@@ -60,11 +60,11 @@ public class LevelSelectorMode : LevelSelectorBase
 	{
 		if (this.unlockLevel == null)
 		{
-			UIManager.Instance.ChangePage(12);
+			UIManager.Instance.ChangePage((int)MenuPages.CREDIT_MODE);
 		}
 		else
 		{
-			UIManager.Instance.ChangePage(4);
+			UIManager.Instance.ChangePage((int)MenuPages.MOD_LEVEL_SELECTOR);
 		}
 	}
 
@@ -91,7 +91,7 @@ public class LevelSelectorMode : LevelSelectorBase
 	public override void OnUnlockAction()
 	{
 		base.OnUnlockAction();
-		UIManager.Instance.ChangePage(4);
+		UIManager.Instance.ChangePage((int)MenuPages.MOD_LEVEL_SELECTOR);
     }
 
 }

@@ -18,7 +18,7 @@ public class LevelSelectorStandard : LevelSelectorBase
 
         EventManager.Instance.SendOnStartGameEvent(_levelInfo, false);
 
-        UIManager.Instance.ChangePage(1);
+        UIManager.Instance.ChangePage((int)MenuPages.GAMEPLAY);
 
         GameManager.Instance.playerManager.currentPlayer.OnTap();
     }
@@ -38,11 +38,11 @@ public class LevelSelectorStandard : LevelSelectorBase
     {
         if (this.unlockLevel == null)
         {
-            UIManager.Instance.ChangePage(11);
+            UIManager.Instance.ChangePage((int)MenuPages.CREDIT);
         }
         else
         {
-            UIManager.Instance.ChangePage(2);
+            UIManager.Instance.ChangePage((int)MenuPages.LEVEL_SELECTOR);
         }
     }
 
@@ -64,6 +64,6 @@ public class LevelSelectorStandard : LevelSelectorBase
 	public override void OnUnlockAction()
 	{
 		base.OnUnlockAction();
-		UIManager.Instance.ChangePage(2);
+		UIManager.Instance.ChangePage((int)MenuPages.LEVEL_SELECTOR);
     }
 }

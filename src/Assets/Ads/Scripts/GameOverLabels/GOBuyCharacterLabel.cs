@@ -63,7 +63,7 @@ public class GOBuyCharacterLabel : GameOverLabel
     {
         GameManager.Instance.SetPlayerSkin(this.charId);
         EventManager.Instance.SendOnStartGameEvent(GameManager.Instance.currentLevel, false);
-        UIManager.Instance.ChangePage(1);
+        UIManager.Instance.ChangePage((int)MenuPages.GAMEPLAY);
     }
 
     public void OnIapBtnPressed()

@@ -28,7 +28,7 @@ public class GOFreeGiftLabel : GameOverLabel
     {
         GameManager.Instance.audioManager.PlayButtonSound();
         base.OnButton();
-        UIManager.Instance.ChangePage(9);
+        UIManager.Instance.ChangePage((int)MenuPages.GIFT);
     }
 
     private void OnOpenGift()

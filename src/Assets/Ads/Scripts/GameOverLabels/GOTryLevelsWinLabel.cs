@@ -12,6 +12,6 @@ public class GOTryLevelsWinLabel : GameOverLabel
     {
         GameManager.Instance.audioManager.PlayButtonSound();
         base.OnButton();
-        UIManager.Instance.ChangePage(2);
+        UIManager.Instance.ChangePage((int)MenuPages.LEVEL_SELECTOR);
     }
 }

@@ -31,7 +31,7 @@ public class GOTryModesLabel : GameOverLabel
         {
             shouldDisplay = false;
         }
-        UIManager.Instance.ChangePage(3);
+        UIManager.Instance.ChangePage((int)MenuPages.GAMEMODS);
     }
 
     public override void Reset()

@@ -38,7 +38,7 @@ public class GOTryModesWinLabel : GameOverLabel
         {
             shouldDisplay = false;
         }
-        UIManager.Instance.ChangePage(3);
+        UIManager.Instance.ChangePage((int)MenuPages.GAMEMODS);
     }
 
     public override void Reset()

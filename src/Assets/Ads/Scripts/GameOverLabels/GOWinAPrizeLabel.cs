@@ -22,7 +22,7 @@ public class GOWinAPrizeLabel : GameOverLabel
     {
         GameManager.Instance.audioManager.PlayButtonSound();
         base.OnButton();
-        UIManager.Instance.ChangePage(10);
+        UIManager.Instance.ChangePage((int)MenuPages.WIN_A_PRIZE);
     }
 
     private void OnwinAPrize()

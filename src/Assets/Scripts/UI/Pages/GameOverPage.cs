@@ -259,7 +259,7 @@ public class GameOverPage : AbstractMenuPage
     {
         GameManager.Instance.audioManager.PlayButtonSound();
         EventManager.Instance.SendOnStartGameEvent(GameManager.Instance.currentLevel, false);
-        UIManager.Instance.ChangePage(1);
+        UIManager.Instance.ChangePage((int)MenuPages.GAMEPLAY);
     }
 
     public void OnHomeButton()
@@ -279,7 +279,7 @@ public class GameOverPage : AbstractMenuPage
         dictionary.Add("IsEndless", GameManager.Instance.currentLevel.isendless);
         Analytics.CustomEvent(eventName, dictionary);
         GameManager.Instance.adsManager.HideBanner();
-        UIManager.Instance.ChangePage(0);
+        UIManager.Instance.ChangePage((int)MenuPages.MAIN_PAGE);
     }
 
     private void CheckBestScore()
@@ -333,7 +333,7 @@ public class GameOverPage : AbstractMenuPage
     public void OnStoreButton()
     {
         GameManager.Instance.adsManager.HideBanner();
-        UIManager.Instance.ChangePage(5);
+        UIManager.Instance.ChangePage((int)MenuPages.CHARACTER_SELECT);
     }
 
     private void OnApplicationPause(bool _status)
@@ -355,7 +355,7 @@ public class GameOverPage : AbstractMenuPage
     public void OnCharacterPage()
     {
         GameManager.Instance.audioManager.PlayButtonSound();
-        UIManager.Instance.ChangePage(5);
+        UIManager.Instance.ChangePage((int)MenuPages.CHARACTER_SELECT);
     }
 
     private IEnumerator DisableShareButton()

@@ -175,7 +175,7 @@ public class GiftPage : AbstractMenuPage
     {
         GameManager.Instance.audioManager.PlayButtonSound();
         print("11111111111111111");
-        UIManager.Instance.ChangePage(6);
+        UIManager.Instance.ChangePage((int)MenuPages.GAMEOVER);
     }
 
     public void UpdateHeader()
@@ -185,6 +185,6 @@ public class GiftPage : AbstractMenuPage
 
     public void OnStoreButton()
     {
-        UIManager.Instance.ChangePage(5);
+        UIManager.Instance.ChangePage((int)MenuPages.CHARACTER_SELECT);
     }
 }

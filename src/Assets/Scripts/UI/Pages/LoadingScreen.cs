@@ -34,7 +34,7 @@ public class LoadingScreen : AbstractMenuPage
     {
         if (start && Time.time >= timer)
         {
-            UIManager.Instance.ChangePage(0);
+            UIManager.Instance.ChangePage((int)MenuPages.MAIN_PAGE);
             GameManager.Instance.audioManager.InitAudioManager();
             start = false;
         }

@@ -92,13 +92,13 @@ public class MainPage : AbstractMenuPage
 		{
 			print("111");
 			// Tutorial 
-			UIManager.Instance.ChangePage(14);
+			UIManager.Instance.ChangePage((int)MenuPages.TUTORIAL);
 		}
 		else {
 			print("222");
 			EventManager.Instance.SendOnStartGameEvent(GameManager.Instance.MainEndlessLevel, true);
 
-			UIManager.Instance.ChangePage(1);
+			UIManager.Instance.ChangePage((int)MenuPages.GAMEPLAY);
 		}
 	}
 
@@ -180,7 +180,7 @@ public class MainPage : AbstractMenuPage
 	public void OnAboutUsButton()
 	{
 		GameManager.Instance.audioManager.PlayButtonSound();
-        UIManager.Instance.ChangePage(8);
+        UIManager.Instance.ChangePage((int)MenuPages.ABOUT_US);
 		Analytics.CustomEvent("about5.ButtonPressed", new Dictionary<string, object>{{"ButtonName", "AboutUs"}});
     }
 
@@ -188,7 +188,7 @@ public class MainPage : AbstractMenuPage
 	{
         UIData._Instance.ShowAd("show");
         GameManager.Instance.audioManager.PlayButtonSound();
-		UIManager.Instance.ChangePage(5);
+		UIManager.Instance.ChangePage((int)MenuPages.CHARACTER_SELECT);
 		Analytics.CustomEvent("about5.ButtonPressed", new Dictionary<string, object>{{"ButtonName", "Store"}});
 	}
 
@@ -204,7 +204,7 @@ public class MainPage : AbstractMenuPage
         UIData._Instance.ShowAd("show");
         GameManager.Instance.audioManager.PlayButtonSound();
 		Analytics.CustomEvent("about5.ButtonPressed", new Dictionary<string, object>{{"ButtonName", "Levels"}});
-        UIManager.Instance.ChangePage(2);
+        UIManager.Instance.ChangePage((int)MenuPages.LEVEL_SELECTOR);
     }
 
 	public void OnModLevelPlage()
@@ -212,7 +212,7 @@ public class MainPage : AbstractMenuPage
         UIData._Instance.ShowAd("show");
         GameManager.Instance.audioManager.PlayButtonSound();
 		Analytics.CustomEvent("about5.ButtonPressed", new Dictionary<string, object>{{"ButtonName", "Modes"}});
-		UIManager.Instance.ChangePage(3);
+		UIManager.Instance.ChangePage((int)MenuPages.GAMEMODS);
 	}
 
 	public void TestPopup()

@@ -92,12 +92,12 @@ public class WinAPrizePage : AbstractMenuPage
 
         if (GameManager.Instance.currentLevel.finished)
         {
-            UIManager.Instance.ChangePage(7);
+            UIManager.Instance.ChangePage((int)MenuPages.WIN);
         }
         else
         {
             print("44444444444444444");
-            UIManager.Instance.ChangePage(6);
+            UIManager.Instance.ChangePage((int)MenuPages.GAMEOVER);
         }
     }
 
@@ -111,13 +111,13 @@ public class WinAPrizePage : AbstractMenuPage
         else
         {
             EventManager.Instance.SendOnStartGameEvent(GameManager.Instance.currentLevel, false);
-            UIManager.Instance.ChangePage(1);
+            UIManager.Instance.ChangePage((int)MenuPages.GAMEPLAY);
         }
     }
 
     public void OnStorePage()
     {
-        UIManager.Instance.ChangePage(5);
+        UIManager.Instance.ChangePage((int)MenuPages.CHARACTER_SELECT);
     }
     IEnumerator OpenGiftAnim()
     {

@@ -73,7 +73,7 @@ public class WinPage : AbstractMenuPage {
 	public void OnHomeButton()
 	{
 		GameManager.Instance.audioManager.PlayButtonSound();
-		UIManager.Instance.ChangePage(0);
+		UIManager.Instance.ChangePage((int)MenuPages.MAIN_PAGE);
 	}
 
 	public void UpdateStars()
@@ -86,7 +86,7 @@ public class WinPage : AbstractMenuPage {
 	public void OnStoreButton()
 	{
 		GameManager.Instance.audioManager.PlayButtonSound();
-		UIManager.Instance.ChangePage(5);
+		UIManager.Instance.ChangePage((int)MenuPages.CHARACTER_SELECT);
 	}
 	
 	public void OnChangeSoundButton()
