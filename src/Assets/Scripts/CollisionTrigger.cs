@@ -98,7 +98,7 @@ public class CollisionTrigger : MonoBehaviour
 
 	private void OnCollisionEnter2D(Collision2D _other)
 	{
-		if ((bool)GameManager.Instance && !GameManager.Instance.audioManager.IsSoundStopedByUser)
+		if (GameManager.Instance && !GameManager.Instance.audioManager.IsSoundStopedByUser)
 		{
 			if (_other.collider.tag == "Rim")
 			{
@@ -130,7 +130,7 @@ public class CollisionTrigger : MonoBehaviour
 				EventManager.Instance.SendOnChainHit();
 			}
 		}
-		if ((bool)GameManager.Instance && _other.collider.tag == "Wall")
+		if (GameManager.Instance && _other.collider.tag == "Wall")
 		{
 			float realtimeSinceStartup = Time.realtimeSinceStartup;
 			if (timeLastHitWall == 0f || realtimeSinceStartup - timeLastHitWall > 0.05)
@@ -142,7 +142,7 @@ public class CollisionTrigger : MonoBehaviour
 		if (_other.collider.tag == "obstacle" && !PlayerManager.isPlayerDead)
 		{
 			EventManager.Instance.SendPlayerDeathEvent();
-			if ((bool)GameManager.Instance)
+			if (GameManager.Instance)
 			{
 				GameManager.Instance.deathLayer = _other.collider.gameObject.GetComponentInParent<LayerPrefab>();
 			}
@@ -152,10 +152,10 @@ public class CollisionTrigger : MonoBehaviour
 		{
 			audioSource.clip = platformSound;
 			audioSource.Play();
-			float realtimeSinceStartup2 = Time.realtimeSinceStartup;
-			if (timeLastHitWall == 0f || realtimeSinceStartup2 - timeLastHitWall > 0.05)
+			float realtimeSinceStartup = Time.realtimeSinceStartup;
+			if (timeLastHitWall == 0f || realtimeSinceStartup - timeLastHitWall > 0.05)
 			{
-				timeLastHitWall = realtimeSinceStartup2;
+				timeLastHitWall = realtimeSinceStartup;
 				EventManager.Instance.SendOnPlayerHitWall();
 			}
 			Debug.Log("Collision with wall");
@@ -167,7 +167,7 @@ public class CollisionTrigger : MonoBehaviour
 		if (_other.tag == "DoubleTap" && GameManager.Instance.userData.DoubleTapTimesViewed < timesToHide && timerCurrentSessioncounter < timesCurrentSession)
 		{
 			doubleTapTimer += Time.deltaTime;
-			if (doubleTapTimer >= (float)currentTimerBound)
+			if (doubleTapTimer >= currentTimerBound)
 			{
 				if (GameManager.Instance.userData.FisrtTimeInDoubleTap)
 				{

@@ -137,7 +137,7 @@ public class EnvironmentManager : MonoBehaviour
 			}
 		}
 		Vigniete.SetActive(currentSkin.AvailableVigniete);
-		zPosition = ((!currentSkin.WallsInFront) ? (-1) : 1);
+		zPosition = !currentSkin.WallsInFront ? -1 : 1;
 		Init();
 	}
 
@@ -198,7 +198,7 @@ public class EnvironmentManager : MonoBehaviour
 				BackgroundTiles[i].Init(GetNextBackgroundSprite(currentBackgroundIndex - BackgroundTiles.Length), -2);
 				currentBackgroundIndex++;
 			}
-			else if (BackgroundTiles[i].transform.position.y - cameraPosition.position.y < 0f - DistanceBound)
+			else if (BackgroundTiles[i].transform.position.y - cameraPosition.position.y < -DistanceBound)
 			{
 				if (i == BackgroundTiles.Length - 1)
 				{
@@ -235,7 +235,7 @@ public class EnvironmentManager : MonoBehaviour
 				currentForegroundLeftIndex--;
 				currentForegroundRightIndex--;
 			}
-			else if (LeftForeGroundWalls[i].transform.position.y - cameraPosition.position.y < 0f - DistanceBound)
+			else if (LeftForeGroundWalls[i].transform.position.y - cameraPosition.position.y < -DistanceBound)
 			{
 				if (i == LeftForeGroundWalls.Length - 1)
 				{
@@ -276,7 +276,7 @@ public class EnvironmentManager : MonoBehaviour
 				currentWallLeftIndex--;
 				currentWallRightIndex--;
 			}
-			else if (leftWalls[i].transform.position.y - cameraPosition.position.y < 0f - DistanceBound)
+			else if (leftWalls[i].transform.position.y - cameraPosition.position.y < -DistanceBound)
 			{
 				if (i == leftWalls.Length - 1)
 				{
@@ -308,8 +308,8 @@ public class EnvironmentManager : MonoBehaviour
 			wallsContainer.SetActive(true);
 			for (int i = 0; i < leftWalls.Length; i++)
 			{
-				leftWalls[i].transform.position = new Vector3(leftXPosition, WallTopStartPosition - wallsDist * (float)i, 0f);
-				rightWalls[i].transform.position = new Vector3(0f - leftXPosition, WallTopStartPosition - wallsDist * (float)i, 0f);
+				leftWalls[i].transform.position = new Vector3(leftXPosition, WallTopStartPosition - wallsDist * i, 0f);
+				rightWalls[i].transform.position = new Vector3(-leftXPosition, WallTopStartPosition - wallsDist * i, 0f);
 				rightWalls[i].Init(GetNextWallSprite(false, currentWallRightIndex), zPosition);
 				leftWalls[i].Init(GetNextWallSprite(true, currentWallLeftIndex), zPosition);
 				currentWallRightIndex++;
@@ -325,7 +325,7 @@ public class EnvironmentManager : MonoBehaviour
 			backgroundTilesContainer.SetActive(true);
 			for (int j = 0; j < BackgroundTiles.Length; j++)
 			{
-				BackgroundTiles[j].transform.position = new Vector3(0f, WallTopStartPosition - backgroundDist * (float)j, 0f);
+				BackgroundTiles[j].transform.position = new Vector3(0f, WallTopStartPosition - backgroundDist * j, 0f);
 				BackgroundTiles[j].Init(GetNextBackgroundSprite(currentBackgroundIndex), -2);
 				currentBackgroundIndex++;
 			}
@@ -339,8 +339,8 @@ public class EnvironmentManager : MonoBehaviour
 			foregroundContainer.SetActive(true);
 			for (int k = 0; k < LeftForeGroundWalls.Length; k++)
 			{
-				LeftForeGroundWalls[k].transform.position = new Vector3(leftXPosition, ForegroundTopStartPosition - ForegroundDist * (float)k, 0f);
-				RightForeGroundWalls[k].transform.position = new Vector3(0f - leftXPosition, ForegroundTopStartPosition - ForegroundDist * (float)k, 0f);
+				LeftForeGroundWalls[k].transform.position = new Vector3(leftXPosition, ForegroundTopStartPosition - ForegroundDist * k, 0f);
+				RightForeGroundWalls[k].transform.position = new Vector3(-leftXPosition, ForegroundTopStartPosition - ForegroundDist * k, 0f);
 				RightForeGroundWalls[k].Init(GetNextForeGroundSprite(false, currentForegroundLeftIndex), 2);
 				LeftForeGroundWalls[k].Init(GetNextForeGroundSprite(true, currentForegroundRightIndex), 2);
 				currentForegroundLeftIndex++;

@@ -87,7 +87,7 @@ public class EventManager
 
 	public OnTimePlayerTime onTimePlayerTime;
 
-	public OnThreePointLimit onThreeTimeLimit;
+	public OnThreePointLimit onThreePointLimit;
 
 	public OnPlayerHitWall onPlayerHitWall;
 
@@ -171,9 +171,9 @@ public class EventManager
 
 	public void SendOnThreePointLimit(bool _isInside)
 	{
-		if (onThreeTimeLimit != null)
+		if (onThreePointLimit != null)
 		{
-			onThreeTimeLimit(_isInside);
+			onThreePointLimit(_isInside);
 		}
 	}
 

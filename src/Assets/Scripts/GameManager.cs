@@ -25,7 +25,7 @@ public class GameManager : MonoBehaviour
     public DesignModesInfo defaultSettings;
     public List<DesignModesInfo> cohortList;
     // list of skins
-    private List<PlayerSkin> skinManager;
+    private List<PlayerSkin> defaultPlayerSkins;
 
     public List<LevelsAndModes> endlessListNames;
     public LevelInfo MainEndlessLevel;
@@ -175,7 +175,7 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        userData = new UserData(endlessListNames, skinManager);
+        userData = new UserData(endlessListNames, defaultPlayerSkins);
         hasSavedGames = userData.LoadData();
 
         if (!hasSavedGames)
@@ -276,12 +276,6 @@ public class GameManager : MonoBehaviour
 
     void Start()
     {
-        if (!hasSavedGames)
-        {
-            // return value is not used
-            int cohortIndex = userData.CohortId;
-        }
-
         Resources.LoadAll("Textures/ui/Tutorial", typeof(Texture2D));
         MainEndlessLevel = new LevelInfo(World.Normal, userData.CurrentPlayerType, PlayerVisuals.OneBall, Instance.userData.MainEndless, true, false, false, 0, 0, BestScore, true, null, (_score) =>
         {
@@ -466,7 +460,7 @@ public class GameManager : MonoBehaviour
         Invoke("AfterPlayerDeath", 1f);
     }
 
-    void CheckPlayerDead(string _layerIndex)
+    void CheckPlayerDead(string _layerName)
     {
         if (currentLevel != null)
         {

@@ -623,7 +623,7 @@ public class UserData
 
         JSONArray nativeArray = JSONNode.Parse(levelsFinished) as JSONArray;
         JSONArray extremeNativeArray = JSONNode.Parse(extremeLevelsFinished) as JSONArray;
-        JSONArray nativeG = JSONNode.Parse(levelInfo) as JSONArray;
+        JSONArray nativeModLevels = JSONNode.Parse(levelInfo) as JSONArray;
         JSONArray charactersNative = JSONNode.Parse(jsonCharacters) as JSONArray;
 
         for (int i = 0; i < nativeArray.Count; i++)
@@ -638,27 +638,27 @@ public class UserData
 
         if (playedModes)
         {
-            for (int i = 0; i < nativeG.Count; i++)
+            for (int i = 0; i < nativeModLevels.Count; i++)
             {
                 List<int> finishedLevelsTemp = new List<int>();
 
-                JSONArray anotherArray = nativeG[i]["finishedLevels"] as JSONArray;
+                JSONArray nativeFinishedLevels = nativeModLevels[i]["finishedLevels"] as JSONArray;
 
-                if (anotherArray.Count > 0)
+                if (nativeFinishedLevels.Count > 0)
                 {
-                    for (int j = 0; j < anotherArray.Count; j++)
+                    for (int j = 0; j < nativeFinishedLevels.Count; j++)
                     {
-                        finishedLevelsTemp.Add(anotherArray[j].AsInt);
+                        finishedLevelsTemp.Add(nativeFinishedLevels[j].AsInt);
                     }
                 }
 
-                ModsLevels.Add((string) nativeG[i]["name"],
+                ModsLevels.Add((string) nativeModLevels[i]["name"],
                     new LevelInformation(
-                        nativeG[i]["score"].AsInt,
-                        nativeG[i]["level"].AsInt,
+                        nativeModLevels[i]["score"].AsInt,
+                        nativeModLevels[i]["level"].AsInt,
                         finishedLevelsTemp,
-                        Boolean.Parse((string) nativeG[i]["topToBottom"]),
-                        nativeG[i]["currentStars"].AsInt
+                        Boolean.Parse((string) nativeModLevels[i]["topToBottom"]),
+                        nativeModLevels[i]["currentStars"].AsInt
                     ));
             }
 

@@ -135,12 +135,12 @@ public class DefaultPlayer : BasePlayer {
 
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 0) {
             if (GameManager.Instance.playerManager.currentPlayerType == PlayerType.ThreePointLimit) {
-                EventManager.Instance.onThreeTimeLimit += SetCanJump;
+                EventManager.Instance.onThreePointLimit += SetCanJump;
             }
         }
         else {
             if (LevelLoaderManager.currentLevel.currentGameplay == PlayerType.ThreePointLimit) {
-                EventManager.Instance.onThreeTimeLimit += SetCanJump;
+                EventManager.Instance.onThreePointLimit += SetCanJump;
             }
         }
     }
@@ -149,7 +149,7 @@ public class DefaultPlayer : BasePlayer {
         EventManager.Instance.onPlayerDeath -= OnPlayerDeath;
         EventManager.Instance.onFinishLevel -= OnFinishLevel;
         if (GameManager.Instance.playerManager.currentPlayerType == PlayerType.ThreePointLimit) {
-            EventManager.Instance.onThreeTimeLimit -= SetCanJump;
+            EventManager.Instance.onThreePointLimit -= SetCanJump;
         }
     }
 

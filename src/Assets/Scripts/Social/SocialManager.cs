@@ -1,11 +1,9 @@
-using System.Runtime.CompilerServices;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class SocialManager : MonoBehaviour
 {
-	// Fields
 	[Header("IOS leaderboards ids")]
 	[SerializeField]
 	private string iosMain;
@@ -66,7 +64,6 @@ public class SocialManager : MonoBehaviour
 
 	private bool isInitialized;
 
-	// Methods
 	private void Start()
 	{
 		socialHandler = new SocialAndroid();

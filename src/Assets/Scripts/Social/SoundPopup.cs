@@ -1,11 +1,9 @@
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 public class SoundPopup : MenuPopup
 {
-	// Fields
 	[SerializeField]
 	private Color selectedColor;
 
@@ -30,7 +28,6 @@ public class SoundPopup : MenuPopup
 	[SerializeField]
 	private InputField inputField;
 
-	// Methods
 	private void Start()
 	{
 		for (int i = 0; i < toggleList.Count; i++)

@@ -1,9 +1,7 @@
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class SpinAround : BasePlayer
 {
-	// Fields
 	[SerializeField]
 	private float moveSpeed;
 
@@ -15,7 +13,6 @@ public class SpinAround : BasePlayer
 
 	private bool isHolding;
 
-	// Methods
 	private void Start()
 	{
 		isHolding = false;

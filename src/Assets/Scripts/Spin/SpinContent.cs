@@ -1,11 +1,9 @@
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 public class SpinContent : MonoBehaviour
 {
-	// Fields
 	[SerializeField]
 	private ScrollRect scrollRect;
 
@@ -28,7 +26,6 @@ public class SpinContent : MonoBehaviour
 
 	private int currentCharIndex;
 
-	// Methods
 	private void Start()
 	{
 		rectTr = GetComponent<RectTransform>();
@@ -43,17 +40,17 @@ public class SpinContent : MonoBehaviour
 		float width = rectTr.rect.width;
 		spaceBetweenChars = elementSpace + firstChildTr.rect.width;
 		rightClampPos = new Vector3(width / 2f - elementSpace + firstChildTr.rect.width / 2f, rectTr.localPosition.y);
-		leftClampPos = new Vector3(0f - rightClampPos.x, rightClampPos.y);
+		leftClampPos = new Vector3(-rightClampPos.x, rightClampPos.y);
 		rectTr.localPosition = rightClampPos;
 		currentCharIndex = 0;
 	}
 
 	public void OnScrollValueChanged()
 	{
-		int num = (int)((int)(rightClampPos.x - rectTr.localPosition.x) / spaceBetweenChars);
-		if (num != currentCharIndex && num >= 0 && num <= rectTr.childCount - 1)
+		int charIndex = (int)((int)(rightClampPos.x - rectTr.localPosition.x) / spaceBetweenChars);
+		if (charIndex != currentCharIndex && charIndex >= 0 && charIndex <= rectTr.childCount - 1)
 		{
-			currentCharIndex = num;
+			currentCharIndex = charIndex;
 		}
 		if (scrollRect.velocity.x > 0f)
 		{

@@ -158,7 +158,7 @@ public class CharacterSelectPage : AbstractMenuPage
 	{
 		currentIndex = 0;
 		nextIndex = 0;
-		float num = (0f - charWidth) / 2f;
+		float num = -charWidth / 2f;
 		float x = num - (characterContainer.rect.width - charWidth);
 		startCharContainerPos = new Vector3(num, characterContainer.localPosition.y, characterContainer.localPosition.z);
 		endCharContainerPos = new Vector3(x, characterContainer.localPosition.y, characterContainer.localPosition.z);
@@ -408,13 +408,13 @@ public class CharacterSelectPage : AbstractMenuPage
 			secondPressPos = new Vector2(touch.position.x, touch.position.y);
 			currentSwipe = new Vector2(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
 			currentSwipe.Normalize();
-			if (currentSwipe.x < 0f && currentSwipe.y > 0f - moveTreshHold && currentSwipe.y < moveTreshHold)
+			if (currentSwipe.x < 0f && currentSwipe.y > -moveTreshHold && currentSwipe.y < moveTreshHold)
 			{
 				nextIndex++;
 				nextIndex = Mathf.Min(characterPositions.Count - 1, nextIndex);
 				swipeStart = true;
 			}
-			if (currentSwipe.x > 0f && currentSwipe.y > 0f - moveTreshHold && currentSwipe.y < moveTreshHold)
+			if (currentSwipe.x > 0f && currentSwipe.y > -moveTreshHold && currentSwipe.y < moveTreshHold)
 			{
 				nextIndex--;
 				nextIndex = Mathf.Max(0, nextIndex);
