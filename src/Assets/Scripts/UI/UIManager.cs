@@ -73,21 +73,20 @@ public class UIManager : MonoBehaviour {
     public void ChangePage(int _page) {
         if(currentPage != null && currentPage.inAnimation) { return; }
         doubleTapHint.SetActive(false);
-        MenuPages _menuPage = (MenuPages)_page;
         if (currentPageIndex != (int)MenuPages.GAMEOVER) {
             lastPageIndex = currentPageIndex;
         } else {
             lastPageIndex = (int)MenuPages.MAIN_PAGE;
         }
 
-        if (currentPage != null && currentPage != menuPages[(int)_menuPage]) {
+        if (currentPage != null && currentPage != menuPages[_page]) {
             currentPage.Hide(()=> {
-                currentPage = menuPages[(int)_menuPage];
+                currentPage = menuPages[_page];
                 currentPageIndex = _page;
                 currentPage.Show();
             });
         } else {
-            currentPage = menuPages[(int)_menuPage];
+            currentPage = menuPages[_page];
             currentPage.Show();
             currentPageIndex = _page;
         }

@@ -125,7 +125,7 @@ public class CharacterSelectPage : AbstractMenuPage
 
 	private void Create(bool _all = true)
 	{
-		List<PlayerSkin> list = new List<PlayerSkin>();
+		List<PlayerSkin> shownSkins = new List<PlayerSkin>();
 		skins = new List<PlayerSkin>(GameManager.Instance.playerManager.playerSkins);
 		skins.Sort(delegate(PlayerSkin s1, PlayerSkin s2)
 		{
@@ -143,7 +143,7 @@ public class CharacterSelectPage : AbstractMenuPage
 		{
 			if (_all || GameManager.Instance.userData.characters.Contains(GameManager.Instance.playerManager.playerSkins.IndexOf(skins[i])))
 			{
-				list.Add(skins[i]);
+				shownSkins.Add(skins[i]);
 				UICharacter uICharacter = UnityEngine.Object.Instantiate(charPref);
 				uICharacter.Init(skins[i].skinId, skins[i].ballSkin, skins[i].ballBackground);
 				uICharacter.gameObject.transform.SetParent(characterContainer.gameObject.transform, false);
@@ -151,29 +151,29 @@ public class CharacterSelectPage : AbstractMenuPage
 				characters.Add(uICharacter);
 			}
 		}
-		skins = list;
+		skins = shownSkins;
 	}
 
 	private void Init()
 	{
 		currentIndex = 0;
 		nextIndex = 0;
-		float num = -charWidth / 2f;
-		float x = num - (characterContainer.rect.width - charWidth);
-		startCharContainerPos = new Vector3(num, characterContainer.localPosition.y, characterContainer.localPosition.z);
-		endCharContainerPos = new Vector3(x, characterContainer.localPosition.y, characterContainer.localPosition.z);
+		float startX = -charWidth / 2f;
+		float endX = startX - (characterContainer.rect.width - charWidth);
+		startCharContainerPos = new Vector3(startX, characterContainer.localPosition.y, characterContainer.localPosition.z);
+		endCharContainerPos = new Vector3(endX, characterContainer.localPosition.y, characterContainer.localPosition.z);
 		characterPositions = new List<float>();
 		characterPositions.Clear();
 		hGroup = characterContainer.gameObject.GetComponent<HorizontalLayoutGroup>();
 		int count = characters.Count;
-		float num2 = num;
-		characterPositions.Add(num2);
+		float position = startX;
+		characterPositions.Add(position);
 		ballsAnimator.Play("SelectCharacterAnim");
 		for (int i = 1; i < count; i++)
 		{
-			float num3 = num2 - (hGroup.spacing + charWidth);
-			characterPositions.Add(num3);
-			num2 = num3;
+			float nextPosition = position - (hGroup.spacing + charWidth);
+			characterPositions.Add(nextPosition);
+			position = nextPosition;
 		}
 		currentIndex = nextIndex;
 		swipeStart = true;
@@ -228,8 +228,8 @@ public class CharacterSelectPage : AbstractMenuPage
 			swipeStart = true;
 			return;
 		}
-		Vector3 vector = new Vector3(characterPositions[nextIndex], characterContainer.localPosition.y, 0f);
-		if (Mathf.Abs(characterContainer.localPosition.x - vector.x) <= switchDistance && swipeStart)
+		Vector3 targetPosition = new Vector3(characterPositions[nextIndex], characterContainer.localPosition.y, 0f);
+		if (Mathf.Abs(characterContainer.localPosition.x - targetPosition.x) <= switchDistance && swipeStart)
 		{
 			characters[currentIndex].DeactivateSkin();
 			currentIndex = nextIndex;
@@ -266,7 +266,7 @@ public class CharacterSelectPage : AbstractMenuPage
 			}
 			animBall.sprite = skins[currentIndex].ballSkin;
 		}
-		characterContainer.localPosition = Vector3.Lerp(characterContainer.localPosition, vector, swipeSpeed * Time.deltaTime);
+		characterContainer.localPosition = Vector3.Lerp(characterContainer.localPosition, targetPosition, swipeSpeed * Time.deltaTime);
 	}
 
 	public void Refresh()

@@ -105,25 +105,25 @@ public class GameOverPage : AbstractMenuPage
 
     private void SetupLabels()
     {
-        foreach (GameOverLabel current in this.sortedLabels)
+        foreach (GameOverLabel label in this.sortedLabels)
         {
-            current.Init();
+            label.Init();
         }
-        foreach (GameOverLabel current2 in this.sortedLevelLabels)
+        foreach (GameOverLabel label in this.sortedLevelLabels)
         {
-            current2.Init();
+            label.Init();
         }
     }
 
     public void ResetLabels()
     {
-        foreach (GameOverLabel current in this.sortedLabels)
+        foreach (GameOverLabel label in this.sortedLabels)
         {
-            current.Reset();
+            label.Reset();
         }
-        foreach (GameOverLabel current2 in this.sortedLevelLabels)
+        foreach (GameOverLabel label in this.sortedLevelLabels)
         {
-            current2.Reset();
+            label.Reset();
         }
     }
 
@@ -179,9 +179,9 @@ public class GameOverPage : AbstractMenuPage
         this.untilNext.gameObject.SetActive(false);
         if (this.activeLabels.Count > 0)
         {
-            foreach (GameObject current in this.activeLabels)
+            foreach (GameObject labelObject in this.activeLabels)
             {
-                current.SetActive(false);
+                labelObject.SetActive(false);
             }
             this.activeLabels.Clear();
         }
@@ -193,9 +193,9 @@ public class GameOverPage : AbstractMenuPage
     {
         if (this.activeLabels.Count > 0)
         {
-            foreach (GameObject current in this.activeLabels)
+            foreach (GameObject labelObject in this.activeLabels)
             {
-                current.SetActive(false);
+                labelObject.SetActive(false);
             }
             this.activeLabels.Clear();
         }
@@ -207,15 +207,15 @@ public class GameOverPage : AbstractMenuPage
     private void SetUpLevelLables()
     {
         this.ClearLabels();
-        foreach (GameOverLabel current in this.sortedLevelLabels)
+        foreach (GameOverLabel label in this.sortedLevelLabels)
         {
-            if (current.IsAvailable())
+            if (label.IsAvailable())
             {
                 this.currentLabelNumber++;
-                current.gameObject.SetActive(true);
-                current.Activate();
-                current.Animate(this.currentLabelNumber == 2);
-                this.activeLabels.Add(current.gameObject);
+                label.gameObject.SetActive(true);
+                label.Activate();
+                label.Animate(this.currentLabelNumber == 2);
+                this.activeLabels.Add(label.gameObject);
                 if (this.currentLabelNumber == 2)
                 {
                     break;
@@ -232,15 +232,15 @@ public class GameOverPage : AbstractMenuPage
     private void SetUpLabels()
     {
         this.ClearLabels();
-        foreach (GameOverLabel current in this.sortedLabels)
+        foreach (GameOverLabel label in this.sortedLabels)
         {
-            if (current.IsAvailable())
+            if (label.IsAvailable())
             {
-                current.gameObject.SetActive(true);
+                label.gameObject.SetActive(true);
                 this.currentLabelNumber++;
-                current.Activate();
-                current.Animate(this.currentLabelNumber == 2);
-                this.activeLabels.Add(current.gameObject);
+                label.Activate();
+                label.Animate(this.currentLabelNumber == 2);
+                this.activeLabels.Add(label.gameObject);
                 if (this.currentLabelNumber == 2)
                 {
                     break;
@@ -310,13 +310,13 @@ public class GameOverPage : AbstractMenuPage
 
     public void DisplayRemaining(bool _animation = false)
     {
-        if (this.currentLabelNumber < 2 && GameManager.Instance.TotalCoins > (int)((float)GameManager.Instance.CoinsToBuyCharacter / 2f))
+        if (this.currentLabelNumber < 2 && GameManager.Instance.TotalCoins > (int)(GameManager.Instance.CoinsToBuyCharacter / 2f))
         {
-            int num = GameManager.Instance.CoinsToBuyCharacter - GameManager.Instance.TotalCoins;
-            if (num > 0)
+            int coinsToNextCharacter = GameManager.Instance.CoinsToBuyCharacter - GameManager.Instance.TotalCoins;
+            if (coinsToNextCharacter > 0)
             {
                 this.untilNext.deathCounter = 0;
-                this.untilNext.Init(num);
+                this.untilNext.Init(coinsToNextCharacter);
                 this.untilNext.gameObject.SetActive(true);
                 Debug.Log("animation " + _animation.ToString());
                 if (_animation)
@@ -338,10 +338,7 @@ public class GameOverPage : AbstractMenuPage
 
     private void OnApplicationPause(bool _status)
     {
-        if (!_status)
-        {
-        }
-        else
+        if (_status)
         {
             this.ResetLabels();
             this.untilNext.deathCounter = 0;

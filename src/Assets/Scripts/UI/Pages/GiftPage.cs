@@ -89,8 +89,7 @@ public class GiftPage : AbstractMenuPage
         {
             yield return new WaitForEndOfFrame();
         }
-        int i;
-        for (i = 0; i < giftParticle.Length; i++)
+        for (int i = 0; i < giftParticle.Length; i++)
         {
             giftParticle[i].Play();
         }
@@ -100,14 +99,14 @@ public class GiftPage : AbstractMenuPage
 
     private void OnGiftOpened()
     {
-        int num = GameManager.Instance.userData.LastTimeFreeGift;
-        if (!timesForFreeGift.Contains(num))
+        int lastTimeFreeGift = GameManager.Instance.userData.LastTimeFreeGift;
+        if (!timesForFreeGift.Contains(lastTimeFreeGift))
         {
             currentIndex = 0;
         }
         else
         {
-            currentIndex = timesForFreeGift.IndexOf(num);
+            currentIndex = timesForFreeGift.IndexOf(lastTimeFreeGift);
         }
         firstPage.SetActive(false);
         secondPage.SetActive(true);
@@ -129,7 +128,7 @@ public class GiftPage : AbstractMenuPage
             earnedLabel.Init(GameManager.Instance.GiftCoins.ToString());
         }
         earnedLabel.Animate(true);
-        GameManager.Instance.userData.OpenGiftTimer = UnbiasedTime.Instance.Now().AddMinutes((double)GetNextValue());
+        GameManager.Instance.userData.OpenGiftTimer = UnbiasedTime.Instance.Now().AddMinutes(GetNextValue());
         giftOpened = true;
         if (onOpenGift != null)
         {
@@ -140,10 +139,7 @@ public class GiftPage : AbstractMenuPage
 
     private void Update()
     {
-        if (!giftOpened)
-        {
-        }
-        else
+        if (giftOpened)
         {
             remainingTime = GameManager.Instance.userData.OpenGiftTimer.Subtract(UnbiasedTime.Instance.Now());
             if (remainingTime.TotalSeconds >= 0)

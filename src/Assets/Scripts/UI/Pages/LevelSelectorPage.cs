@@ -32,17 +32,17 @@ public class LevelSelectorPage : AbstractMenuPage
 
 	public void SetupData()
 	{
-		List<int> uL = GameManager.Instance.userData.levelFinished;
+		List<int> finishedLevels = GameManager.Instance.userData.levelFinished;
 		int unlockedLevel = GameManager.Instance.userData.CurrentUnlockedLevel;
 
-		List<int> uL_Extreme = GameManager.Instance.userData.extremeLevelFinished;
+		List<int> finishedExtremeLevels = GameManager.Instance.userData.extremeLevelFinished;
 		int unlockedExtremeLevel = GameManager.Instance.userData.UnlockedExtremeLevel;
 
 		int id = 1;
 		foreach (Transform level in this.standardLevels)
 		{
 			bool locked = (id > unlockedLevel);
-			level.GetComponent<LevelSelectorBase>().Init(locked, id, uL.Contains(id));
+			level.GetComponent<LevelSelectorBase>().Init(locked, id, finishedLevels.Contains(id));
 			id++;
 		}
 		this.totalStandardLevels = this.standardLevels.childCount;
@@ -51,7 +51,7 @@ public class LevelSelectorPage : AbstractMenuPage
 		foreach (Transform level in this.extremeLevels)
 		{
 			bool locked = (id > unlockedExtremeLevel);
-			level.GetComponent<LevelSelectorBase>().Init(locked, id, uL_Extreme.Contains(id));
+			level.GetComponent<LevelSelectorBase>().Init(locked, id, finishedExtremeLevels.Contains(id));
 			id++;
 		}
 		this.totalExtremeLevels = this.extremeLevels.childCount;
