@@ -91,7 +91,7 @@ public class UIData : MonoBehaviour
 
     public static bool isNewDay()
     {
-        string todaystring = DateTime.Now.ToLongDateString().ToString();
+        string todaystring = DateTime.Now.ToLongDateString();
         string beforestring = PlayerPrefs.GetString("AllDay");
         if (beforestring.Contains(todaystring))
         {
@@ -119,9 +119,9 @@ public class UIData : MonoBehaviour
     }
 
 
-    public bool Probability(int id)
+    public bool Probability(int percent)
     {   
-        if(UnityEngine.Random.Range(1,101) < id)
+        if(UnityEngine.Random.Range(1,101) < percent)
         {
             return true;
         }
@@ -151,7 +151,7 @@ public class UIData : MonoBehaviour
 
     public void viewsuccess()
     {
-        var showss = GameObject.Find("UIManager/GiftPage/Container/Labeled/SecondPage/FinishLabels/DoubleGift");
-        showss.GetComponent<GODoubleGiftLabel>().viewsuccess();
+        var doubleGift = GameObject.Find("UIManager/GiftPage/Container/Labeled/SecondPage/FinishLabels/DoubleGift");
+        doubleGift.GetComponent<GODoubleGiftLabel>().viewsuccess();
     }
 }

@@ -111,9 +111,7 @@ public class SocialManager : MonoBehaviour
 	{
 		if (isInitialized)
 		{
-			string empty = string.Empty;
-			string lDbIdsFrom = GetLdbIdsFrom(_gameMode, _world);
-			socialHandler.PostScoreToLeaderboard(_bestScore, lDbIdsFrom, empty);
+			socialHandler.PostScoreToLeaderboard(_bestScore, GetLdbIdsFrom(_gameMode, _world), string.Empty);
 		}
 	}
 

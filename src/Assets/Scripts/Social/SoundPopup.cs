@@ -32,8 +32,7 @@ public class SoundPopup : MenuPopup
 	{
 		for (int i = 0; i < toggleList.Count; i++)
 		{
-			bool _isOn = i == GameManager.Instance.userData.MusicTrack;
-			toggleList[i].InitToggle(selectedColor, deselectedColor, _isOn);
+			toggleList[i].InitToggle(selectedColor, deselectedColor, i == GameManager.Instance.userData.MusicTrack);
 		}
 	}
 

@@ -21,7 +21,7 @@ public class ContinueCheckPopup : MenuPopup {
     [SerializeField]
     private float timerSeconds = 4f;
     private OnOk onOkContinue;
-    private OnCancel onChanceContinue;
+    private OnCancel onCancelContinue;
     private OnOk onTap;
     private float endTime;
     private bool timerStarted;
@@ -39,7 +39,7 @@ public class ContinueCheckPopup : MenuPopup {
 
     public void OpenPopup(OnOk _onOk, OnCancel _onCancel, OnOk _onTap) {
         onOkContinue = _onOk;
-        onChanceContinue = _onCancel;
+        onCancelContinue = _onCancel;
         onTap = _onTap;
 
         endTime = Time.time + timerSeconds;
@@ -62,8 +62,8 @@ public class ContinueCheckPopup : MenuPopup {
     }
 
     public void CancelPopup() {
-        if (onChanceContinue != null)
-            onChanceContinue();
+        if (onCancelContinue != null)
+            onCancelContinue();
 
         ClosePopup();
     }

@@ -53,23 +53,23 @@ public class GODoubleGiftLabel : GameOverLabel
         if (_success)
         {
             base.OnButton();
-            int num = GameManager.Instance.TotalCoins + GameManager.Instance.GiftCoins;
+            int newTotalCoins = GameManager.Instance.TotalCoins + GameManager.Instance.GiftCoins;
             if (!this.firstGiftOpened)
             {
-                num = GameManager.Instance.TotalCoins + GameManager.Instance.FirstGiftCoins;
-                this.giftPage.scoreAnim.IncreaseScore(GameManager.Instance.TotalCoins, num);
+                newTotalCoins = GameManager.Instance.TotalCoins + GameManager.Instance.FirstGiftCoins;
+                this.giftPage.scoreAnim.IncreaseScore(GameManager.Instance.TotalCoins, newTotalCoins);
                 GameManager.Instance.AddFreeStars(GameManager.Instance.FirstGiftCoins);
             }
             else
             {
-                this.giftPage.scoreAnim.IncreaseScore(GameManager.Instance.TotalCoins, num);
+                this.giftPage.scoreAnim.IncreaseScore(GameManager.Instance.TotalCoins, newTotalCoins);
                 GameManager.Instance.AddFreeStars(GameManager.Instance.GiftCoins);
             }
-            int num2 = GameManager.Instance.CoinsToBuyCharacter - GameManager.Instance.TotalCoins;
-            if (num2 > 0)
+            int coinsToNextCharacter = GameManager.Instance.CoinsToBuyCharacter - GameManager.Instance.TotalCoins;
+            if (coinsToNextCharacter > 0)
             {
                 this.untilNext.Activate();
-                this.untilNext.Init(num2);
+                this.untilNext.Init(coinsToNextCharacter);
                 this.untilNext.Animate(true);
             }
             this.earnedLabel.Init("2x" + ((!this.firstGiftOpened) ? GameManager.Instance.FirstGiftCoins : GameManager.Instance.GiftCoins));

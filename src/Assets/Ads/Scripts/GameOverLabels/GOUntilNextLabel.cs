@@ -16,8 +16,8 @@ public class GOUntilNextLabel : GameOverLabel
         gameObject.SetActive(true);
     }
 
-    public void Init(int _coinsEarned)
+    public void Init(int _coinsToNextCharacter)
     {
-        uiScore.text = _coinsEarned.ToString();
+        uiScore.text = _coinsToNextCharacter.ToString();
     }
 }
