@@ -191,14 +191,14 @@ public class LevelLoader : MonoBehaviour {
 
             foreach(KeyValuePair<string,JSONNode> _item in json["Layers"] as JSONObject)
             {
-                LayerStruct _item2 = new LayerStruct();
-                _item2.layers = new List<int>();
+                LayerStruct _group = new LayerStruct();
+                _group.layers = new List<int>();
                 for (int i = 0; i < _item.Value.Count; ++i)
                 {
-                    _item2.layers.Add(_item.Value[i]);
+                    _group.layers.Add(_item.Value[i]);
                 }
 
-                _layers.Add(_item2);
+                _layers.Add(_group);
             }
 
             return new LevelData(json["Name"], _layers.ToArray());

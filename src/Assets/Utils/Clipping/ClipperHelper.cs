@@ -9,67 +9,67 @@ public static class ClipperHelper
 
 	public static List<List<Vector2>> clip(List<Vector2> boundary, Triangle piece)
 	{
-		List<List<IntPoint>> list = createPolygons(boundary);
-		List<List<IntPoint>> list2 = createPolygons(piece);
-		List<List<IntPoint>> list3 = new List<List<IntPoint>>();
+		List<List<IntPoint>> subject = createPolygons(boundary);
+		List<List<IntPoint>> clipPaths = createPolygons(piece);
+		List<List<IntPoint>> solution = new List<List<IntPoint>>();
 		Clipper clipper = new Clipper();
-		clipper.AddPaths(list2, PolyType.ptClip, closed: true);
-		clipper.AddPaths(list, PolyType.ptSubject, closed: true);
-		clipper.Execute(ClipType.ctIntersection, list3, PolyFillType.pftEvenOdd, PolyFillType.pftEvenOdd);
-		List<List<Vector2>> list4 = new List<List<Vector2>>();
-		foreach (List<IntPoint> item in list3)
+		clipper.AddPaths(clipPaths, PolyType.ptClip, closed: true);
+		clipper.AddPaths(subject, PolyType.ptSubject, closed: true);
+		clipper.Execute(ClipType.ctIntersection, solution, PolyFillType.pftEvenOdd, PolyFillType.pftEvenOdd);
+		List<List<Vector2>> result = new List<List<Vector2>>();
+		foreach (List<IntPoint> path in solution)
 		{
-			List<Vector2> list5 = new List<Vector2>();
-			foreach (IntPoint item2 in item)
+			List<Vector2> polygon = new List<Vector2>();
+			foreach (IntPoint point in path)
 			{
-				list5.Add(new Vector2(item2.X, item2.Y) / multiplier);
+				polygon.Add(new Vector2(point.X, point.Y) / multiplier);
 			}
-			list4.Add(list5);
+			result.Add(polygon);
 		}
-		return list4;
+		return result;
 	}
 
 	public static List<List<Vector2>> clip(List<Vector2> boundary, List<Vector2> region)
 	{
-		List<List<IntPoint>> list = createPolygons(boundary);
-		List<List<IntPoint>> list2 = createPolygons(region);
-		List<List<IntPoint>> list3 = new List<List<IntPoint>>();
+		List<List<IntPoint>> subject = createPolygons(boundary);
+		List<List<IntPoint>> clipPaths = createPolygons(region);
+		List<List<IntPoint>> solution = new List<List<IntPoint>>();
 		Clipper clipper = new Clipper();
-		clipper.AddPaths(list2, PolyType.ptClip, closed: true);
-		clipper.AddPaths(list, PolyType.ptSubject, closed: true);
-		clipper.Execute(ClipType.ctIntersection, list3, PolyFillType.pftEvenOdd, PolyFillType.pftEvenOdd);
-		List<List<Vector2>> list4 = new List<List<Vector2>>();
-		foreach (List<IntPoint> item in list3)
+		clipper.AddPaths(clipPaths, PolyType.ptClip, closed: true);
+		clipper.AddPaths(subject, PolyType.ptSubject, closed: true);
+		clipper.Execute(ClipType.ctIntersection, solution, PolyFillType.pftEvenOdd, PolyFillType.pftEvenOdd);
+		List<List<Vector2>> result = new List<List<Vector2>>();
+		foreach (List<IntPoint> path in solution)
 		{
-			List<Vector2> list5 = new List<Vector2>();
-			foreach (IntPoint item2 in item)
+			List<Vector2> polygon = new List<Vector2>();
+			foreach (IntPoint point in path)
 			{
-				list5.Add(new Vector2(item2.X, item2.Y) / multiplier);
+				polygon.Add(new Vector2(point.X, point.Y) / multiplier);
 			}
-			list4.Add(list5);
+			result.Add(polygon);
 		}
-		return list4;
+		return result;
 	}
 
 	private static List<List<IntPoint>> createPolygons(List<Vector2> source)
 	{
-		List<List<IntPoint>> list = new List<List<IntPoint>>(1);
-		list.Add(new List<IntPoint>(source.Count));
-		foreach (Vector2 item in source)
+		List<List<IntPoint>> polygons = new List<List<IntPoint>>(1);
+		polygons.Add(new List<IntPoint>(source.Count));
+		foreach (Vector2 point in source)
 		{
-			list[0].Add(new IntPoint(item.x * multiplier, item.y * multiplier));
+			polygons[0].Add(new IntPoint(point.x * multiplier, point.y * multiplier));
 		}
-		return list;
+		return polygons;
 	}
 
 	private static List<List<IntPoint>> createPolygons(Triangle tri)
 	{
-		List<List<IntPoint>> list = new List<List<IntPoint>>(1);
-		list.Add(new List<IntPoint>(3));
+		List<List<IntPoint>> polygons = new List<List<IntPoint>>(1);
+		polygons.Add(new List<IntPoint>(3));
 		for (int i = 0; i < 3; i++)
 		{
-			list[0].Add(new IntPoint(tri.sites[i].x * multiplier, tri.sites[i].y * multiplier));
+			polygons[0].Add(new IntPoint(tri.sites[i].x * multiplier, tri.sites[i].y * multiplier));
 		}
-		return list;
+		return polygons;
 	}
 }
