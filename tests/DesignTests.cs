@@ -40,6 +40,11 @@ public class DesignTests
             + "\"FlappyPlayer_2\", \"FlappyPlayer_3\"], endless = [\"ThreePointLimit_endless\", \"FlappyPlayer_endless\"]}, "
             + "{layer = \"11\", levels = [\"level1\"], endless = [\"endless1\", \"endless2\", \"endless3\"]}]", found);
         Assert.Contains("LevelSearch.outFiles = []", s.Play("click LevelSearch ClearFiles", "inspect LevelSearch"));
+
+        // A listed file that is not there is reported and passed over.
+        string log = s.Play("set LevelSearch levelFiles level9,level1", "set LevelSearch endlessFiles endless1", "click LevelSearch SearchInFiles", "inspect LevelSearch");
+        Assert.Contains("[error] The level input is wrong!", log);
+        Assert.Contains("LevelSearch.outFiles = [{layer = \"6\", levels = [], endless = []}, {layer = \"11\", levels = [\"level1\"], endless = [\"endless1\"]}]", log);
     }
 
     [Fact]

@@ -72,11 +72,13 @@ public class EndlessTests
         using (LocalNetwork network = new LocalNetwork())
         {
             Session s = Playing(1, network.Url);
-            s.Play("pass");
+            s.Play("pass", "tap", "wait 0.3");
+            float y = Camera.main.transform.position.y;
             string log = s.Play("hit obstacle");
             Assert.Contains("[audio] dieSound", log);
             Assert.True(Ball.GetComponentInChildren<ParticleSystem>().isPlaying, "the ball bursts");
             Assert.NotEqual(0f, Camera.main.transform.position.x);
+            Assert.InRange(Camera.main.transform.position.y, y - 0.5f, y + 0.5f); // it shakes where it stands
             log += s.Play("wait 1.2");
             string screen = s.Screen;
             Assert.Contains("page: 6 GameOverPage", screen);
@@ -87,6 +89,15 @@ public class EndlessTests
             Assert.Contains("blurred", screen);
             Assert.Contains("[social] score 2 to leaderboard 'leaderboard_Main': posted", log);
             Assert.Equal(2, PlayerPrefs.GetInt("MaxScore"));
+
+            // The shake's test box ticked twice, the second time mid-shake: the camera still comes back.
+            PerlinShake shake = Camera.main.GetComponent<PerlinShake>();
+            y = Camera.main.transform.position.y;
+            shake.test = true;
+            s.Play("wait 0.2");
+            shake.test = true;
+            s.Play("wait 1");
+            Assert.Equal(y, Camera.main.transform.position.y);
 
             s.Play("click UIManager/GameOverPage OnVibrationButton");
             Assert.Contains("vibrationText: Vibration Off", s.Screen);

@@ -73,6 +73,8 @@ public class ExtrasTests
         Assert.Contains("[android] showVideoInGame()", log);
         Assert.Equal(150, GameManager.Instance.TotalCoins);
         Assert.Contains("GOEarnedLabel/uiScore: 2x25", s.Screen);
+        s.Play("wait 5");
+        Assert.Contains("GiftPage/Container/scoreAnim/scoreText: 150", s.Screen); // the count restarted from the gift, not two counts racing
 
         s.Play("click " + Gift + " OnBackButton");
         Assert.Contains("page: 6 GameOverPage", s.Screen);
@@ -182,7 +184,7 @@ public class ExtrasTests
         s.Play("click UIManager/MainPage OnLevelSelectorPage", "click UIManager/LevelSelectorPage/Container/StandardLevels/Level7/uiUnlockedGO OnPlay", "wait 0.2");
         s.Finish();
         s.Play("wait 1");
-        int coins = GameManager.Instance.TotalCoins;
+        int coins = GameManager.Instance.TotalCoins, played = GameManager.Instance.userData.TotalGamesPlayed;
         Assert.Contains("[url] market://details?id=com.norsatra.balls", s.Play("click UIManager/ReviewPopup GoToReview"));
         s.Play("pause", "wait 4.2", "resume");
         Assert.Equal(coins + 200, GameManager.Instance.TotalCoins);
@@ -190,6 +192,7 @@ public class ExtrasTests
         Assert.DoesNotContain("ReviewPopup", s.Screen);
         s.Play("pause", "wait 4.2", "resume");
         Assert.Equal(coins + 200, GameManager.Instance.TotalCoins);
+        Assert.Equal(played, GameManager.Instance.userData.TotalGamesPlayed); // going away plays no game
     }
 
     [Fact]
@@ -202,6 +205,7 @@ public class ExtrasTests
             "click UIManager/AboutUsPage OnNewsletterButton", "click UIManager/AboutUsPage OnCheckGamesButton", "click UIManager/AboutUsPage OnFeedbackButton");
         Assert.Equal(6, log.Split('\n').Count(l => l.StartsWith("[url] ")));
         Assert.Contains("[url] https://example.com/newsletter", log);
+        Assert.Contains("[url] https://play.google.com/store/apps/developer?id=ExampleStudio", log); // the Android store's page
         s.Play("click UIManager/AboutUsPage HomeButton");
         Assert.Contains("page: 0 MainPage", s.Screen);
 
@@ -272,6 +276,29 @@ public class ExtrasTests
         Assert.Contains("FetchPopup/Background/okText: Wait..", offline.Screen);
         UIManager.Instance.CloseFetchPopup();
         Assert.DoesNotContain("FetchPopup", offline.Screen);
+
+        // The information popup's wait, stopped and started again within a second, counts its dots once.
+        UIManager.Instance.OpenInformationPopup("Restore", "Looking for your purchases", "OK", null);
+        UIManager.Instance.StartInformationPopupAnimation();
+        offline.Play("wait 0.5");
+        UIManager.Instance.CloseInformationPopup();
+        UIManager.Instance.OpenInformationPopup("Restore", "Looking for your purchases", "OK", null);
+        UIManager.Instance.StartInformationPopupAnimation();
+        offline.Play("wait 1.1");
+        Assert.Contains("InformationPopup/Background/okText: Loading..", offline.Screen);
+        Assert.DoesNotContain("okText: Loading...", offline.Screen);
+
+        // Offline, then on a network that does not answer: the second check keeps its own five seconds.
+        UIManager.Instance.CloseInformationPopup();
+        offline.Play("click " + doubleGift + " CheckInternetAndShowAd", "wait 0.2");
+        Assert.Contains("title: No Internet", offline.Screen);
+        UIManager.Instance.CloseInformationPopup();
+        System.Net.Sockets.TcpListener silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        silent.Start();
+        Runtime.NetworkUrl = "http://" + silent.LocalEndpoint;
+        offline.Play("wait 1", "click " + doubleGift + " CheckInternetAndShowAd", "wait 4");
+        Assert.DoesNotContain("title: No Internet Connection", offline.Screen);
+        silent.Stop();
     }
 
     [Fact]

@@ -65,6 +65,8 @@ public class LevelTests
         Assert.Contains("page: 2 LevelSelectorPage", s.Screen);
         Assert.Contains(Standard + "Level1/uiLevelDoneGO", s.Screen);
         Assert.Contains(Standard + "Level2/uiUnlockedGO", s.Screen);
+        Assert.Contains(Standard + "Level3/uiUnlockableImage", s.Screen); // the one after it can be unlocked next
+        Assert.DoesNotContain(Standard + "Level3/uiLockImage", s.Screen);
 
         Win(s, Extreme + "Extreme1");
         Assert.Equal("[1]", PlayerPrefs.GetString("CompletedExtremeLevels"));

@@ -258,12 +258,13 @@ public class ModeTests
         Assert.DoesNotContain(EventManager.Instance.onFinishLevel.GetInvocationList(), handler => handler.Target is DoublePairs); // put away, it no longer listens
 
         s = LevelTest("SpinAround");
+        GameHost.Build.Set(Ball.GetComponent<SpinAround>(), "releaseSpinSpeed", 90f);
         Assert.Equal(-3f, Body.velocity.y, 2);
         float before = Body.rotation;
         s.Play("wait 0.5");
-        Assert.True(Body.rotation > before, "released, it turns one way");
+        Assert.InRange(Body.rotation - before, 40f, 50f); // released, it turns one way at its release speed
         before = Body.rotation;
         s.Play("hold 0.5");
-        Assert.True(Body.rotation < before, "held, the other way");
+        Assert.InRange(Body.rotation - before, -95f, -80f); // held, the other way at its hold speed
     }
 }

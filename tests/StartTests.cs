@@ -43,8 +43,11 @@ public class StartTests
 
         session.Play("click LevelLoaderManager ResetLevel", "wait 0.1");
         Assert.True(GameObject.FindWithTag("ball").transform.position.y > fallen + 2, "the ball starts again at the top");
-        session.Play("wait 1", "click LevelLoaderManager OnChangeCharacterStandard", "wait 0.1");
+        session.Play("set LevelLoaderManager debugPlayerStructure DoublePair", "click LevelLoaderManager ResetLevel", "wait 1");
+        Assert.NotNull(GameObject.FindWithTag("ball").GetComponentInChildren<DoublePairVisual>());
+        session.Play("click LevelLoaderManager OnChangeCharacterStandard", "wait 0.1");
         Assert.True(GameObject.FindWithTag("ball").transform.position.y > fallen + 2);
+        Assert.Null(GameObject.FindWithTag("ball").GetComponentInChildren<DoublePairVisual>()); // the standard character, one ball
     }
 
     [Fact]

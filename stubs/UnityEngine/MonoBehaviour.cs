@@ -93,5 +93,7 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) { Runtime.ScheduleInvoke(this, methodName, time); }
+
+        public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
     }
 }

@@ -344,6 +344,8 @@ namespace UnityEngine
             invokes.Add(new Invocation { target = mb, method = method, time = Time.time + time });
         }
 
+        internal static void CancelInvoke(MonoBehaviour mb, string method) { invokes.RemoveAll(i => i.target == (object)mb && i.method == method); }
+
         // Runs an action at the start of the next frame (a message from outside the game, such as the Android activity's).
         public static void OnNextFrame(Action action) { nextFrame.Add(action); }
 

@@ -570,7 +570,7 @@ public class GameManager : MonoBehaviour
         if (_status)
         {
             PlaysLost = 0;
-            PlayedGames = 0;
+            playedGames = 0;
             PlaysWon = 0;
         }
         else

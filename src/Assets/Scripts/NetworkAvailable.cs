@@ -11,11 +11,14 @@ public class NetworkAvailable : MonoBehaviour
     OnCheckCompelte onCheckComplete;
     bool timeOut;
     OnCheckCompelte noInternetCallback;
+    Coroutine pingAppleCo;
+    Coroutine silentPingAppleCo;
 
     public void PingService(OnCheckCompelte _onCheckComplete, OnCheckCompelte _onNoInternet = null)
     {
         timeOut = true;
         StartCoroutine(PingGOOGLE(_onCheckComplete, _onNoInternet));
+        CancelInvoke("TimeOut");
         Invoke("TimeOut", CheckTimer);
         Debug.Log("TimeOut start: " + Time.realtimeSinceStartup);
 
@@ -43,8 +46,8 @@ public class NetworkAvailable : MonoBehaviour
 
     void SilentPingApple(OnCheckCompelte _onCheckComplete, OnCheckCompelte _onNoInternet)
     {
-        StopCoroutine("SilentPingAppleCo");
-        StartCoroutine(SilentPingAppleCo(_onCheckComplete, _onNoInternet));
+        if (silentPingAppleCo != null) StopCoroutine(silentPingAppleCo);
+        silentPingAppleCo = StartCoroutine(SilentPingAppleCo(_onCheckComplete, _onNoInternet));
     }
 
     System.Collections.IEnumerator SilentPingAppleCo(OnCheckCompelte _onCheckComplete, OnCheckCompelte _onNoInternet)
@@ -68,10 +71,10 @@ public class NetworkAvailable : MonoBehaviour
     {
         if (timeOut)
         {
-            UIManager.Instance.OpenInformationPopup("No Internet Connection", "Please check your internet connection", "Ok",null);
+            UIManager.Instance.OpenInformationPopup("No Internet Connection", "Please check your internet connection", "Ok", NoInternetCallbackInfoPopup);
             timeOut = false;
+            StopAllCoroutines();
         }
-        StopAllCoroutines();
     }
 
     System.Collections.IEnumerator PingGOOGLE(OnCheckCompelte _onCheckComplete, OnCheckCompelte _onNoInternet)
@@ -95,8 +98,8 @@ public class NetworkAvailable : MonoBehaviour
 
     void PingApple(OnCheckCompelte _onCheckComplete, OnCheckCompelte _onNoInternet)
     {
-        StopCoroutine("PingAppleCo");
-        StartCoroutine(PingAppleCo(_onCheckComplete, _onNoInternet));
+        if (pingAppleCo != null) StopCoroutine(pingAppleCo);
+        pingAppleCo = StartCoroutine(PingAppleCo(_onCheckComplete, _onNoInternet));
     }
 
     System.Collections.IEnumerator PingAppleCo(OnCheckCompelte _onCheckComplete,OnCheckCompelte _onNoInternet)

@@ -12,14 +12,16 @@ public class ScoreAnimation : MonoBehaviour {
     [SerializeField]
     private Animation anim;
 
+    private Coroutine increaseAnimation;
+
     private void Awake() {
         timeDist = timeDelay - minDelay;
     }
 
     public void IncreaseScore(int _from, int _to) {
         if (_from < _to) {
-            StopCoroutine("StartIncreaseAnimation");
-            StartCoroutine(StartIncreaseAnimation(_from, _to));
+            if (increaseAnimation != null) StopCoroutine(increaseAnimation);
+            increaseAnimation = StartCoroutine(StartIncreaseAnimation(_from, _to));
         }
     }
 

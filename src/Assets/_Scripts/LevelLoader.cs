@@ -157,7 +157,7 @@ public class LevelLoader : MonoBehaviour {
             return null;
         }
 
-        JSONObject json = new JSONObject();
+        JSONObject json = null;
 
         try
         {

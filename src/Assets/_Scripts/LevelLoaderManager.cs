@@ -54,7 +54,7 @@ public class LevelLoaderManager : MonoBehaviour
     public void OnChangeCharacterStandard()
 	{
 		currentVisual = PlayerVisuals.OneBall;
-		currentLevel.visual = currentVisual;
+		debugPlayerStructure = currentVisual;
 		ResetLevel();
 	}
 }

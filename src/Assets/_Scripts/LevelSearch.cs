@@ -24,7 +24,7 @@ public class LevelSearch : MonoBehaviour
             {
                 TextAsset file;
                 List<int> _layers = GetLayers(levelFiles[i], out file);
-                for (int k = 0; k < _layers.Count; ++k)
+                for (int k = 0; _layers != null && k < _layers.Count; ++k)
                 {
                     if (layer == _layers[k])
                     {
@@ -38,7 +38,7 @@ public class LevelSearch : MonoBehaviour
             {
                 TextAsset file;
                 List<int> _layers = GetLayers(endlessFiles[i], out file);
-                for (int k = 0; k < _layers.Count; ++k)
+                for (int k = 0; _layers != null && k < _layers.Count; ++k)
                 {
                     if (layer == _layers[k])
                     {
@@ -67,7 +67,7 @@ public class LevelSearch : MonoBehaviour
             return null;
         }
 
-        JSONObject json = new JSONObject();
+        JSONObject json = null;
 
         try
         {

@@ -45,7 +45,7 @@ public class InformationPopup : MenuPopup
         dotsCounter = 1;
         waitAnimStarted = true;
         onBtn.interactable = false;
-        StartCoroutine(WaitAnim());
+        StartCoroutine("WaitAnim");
     }
 
     private IEnumerator WaitAnim()

@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class AboutUsPage : AbstractMenuPage
 {
-    public string androidPage = "http://appstore.com/examplestudio";
-    public string iosPage = "https://play.google.com/store/apps/developer?id=ExampleStudio";
+    public string androidPage = "https://play.google.com/store/apps/developer?id=ExampleStudio";
+    public string iosPage = "http://appstore.com/examplestudio";
     public string facebookPage = "fb://page/000000000000000";
     public string instagramPage = "instagram://user?username=examplestudio";
     public string newsletterLink;

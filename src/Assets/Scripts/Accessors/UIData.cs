@@ -121,7 +121,7 @@ public class UIData : MonoBehaviour
 
     public bool Probability(int percent)
     {   
-        if(UnityEngine.Random.Range(1,101) < percent)
+        if(UnityEngine.Random.Range(1,101) <= percent)
         {
             return true;
         }

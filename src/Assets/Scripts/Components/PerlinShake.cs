@@ -11,6 +11,9 @@ public class PerlinShake : MonoBehaviour
 
     public bool test;
 
+    private Vector3 originalCamPos;
+    private bool shaking;
+
     // Use this for initialization
     void Start()
     {
@@ -20,6 +23,7 @@ public class PerlinShake : MonoBehaviour
     public void PlayShake()
     {
         StopAllCoroutines();
+        if (shaking) Camera.main.transform.position = originalCamPos;
         StartCoroutine("Shake");
     }
 
@@ -36,7 +40,8 @@ public class PerlinShake : MonoBehaviour
     {
         float elapsed = 0.0f;
 
-        Vector3 originalCamPos = Camera.main.transform.position;
+        originalCamPos = Camera.main.transform.position;
+        shaking = true;
 
         float randomStart = UnityEngine.Random.Range(-1000.0f, 1000.0f);
 
@@ -56,11 +61,12 @@ public class PerlinShake : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            Camera.main.transform.position = new Vector3(x, y, originalCamPos.z);
+            Camera.main.transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }
 
         Camera.main.transform.position = originalCamPos;
+        shaking = false;
     }
 }

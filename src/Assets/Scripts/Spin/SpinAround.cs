@@ -61,12 +61,12 @@ public class SpinAround : BasePlayer
 
 	private void ClockRotate()
 	{
-		rb.MoveRotation(rb.rotation - releaseSpinSpeed * Time.fixedDeltaTime);
+		rb.MoveRotation(rb.rotation - holdSpinSpeed * Time.fixedDeltaTime);
 	}
 
 	private void AntiClockRotate()
 	{
-		rb.MoveRotation(rb.rotation + holdSpinSpeed * Time.fixedDeltaTime);
+		rb.MoveRotation(rb.rotation + releaseSpinSpeed * Time.fixedDeltaTime);
 	}
 
 	private void CheckInputPC()

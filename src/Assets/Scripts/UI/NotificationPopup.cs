@@ -35,7 +35,7 @@ public class NotificationPopup : MenuPopup
         if (container.activeSelf)
         {
             remainingTime = GameManager.Instance.userData.OpenGiftTimer.Subtract(UnbiasedTime.Instance.Now());
-            if (remainingTime.Seconds >= 0)
+            if (remainingTime.TotalSeconds >= 0)
             {
                 uiTimeLeft.text = string.Format("{0:D2}:{1:D2}:{2:D2}", remainingTime.Hours, remainingTime.Minutes, remainingTime.Seconds);
             }

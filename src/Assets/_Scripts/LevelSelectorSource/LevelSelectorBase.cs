@@ -100,8 +100,8 @@ public class LevelSelectorBase : MonoBehaviour
 	{
 		if (_status)
 		{
-			uiUnlockableImage.SetActive(false);
-			uiLockImage.SetActive(true);
+			uiUnlockableImage.SetActive(true);
+			uiLockImage.SetActive(false);
 		}
 		else
 		{
